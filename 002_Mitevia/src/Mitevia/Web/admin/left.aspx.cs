@@ -1,0 +1,15 @@
+using System;
+using System.Web;
+
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Mitevia.Web.admin
+{
+    public class left : Mitevia.Web.admin.BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}
