@@ -46,7 +46,7 @@ namespace Bussiness
         {
             OleDbDataReader OleRead = null;
             sql = "select * from config where jk='" + (jk == null ? string.Empty : jk.Replace("'", "''")) + "'";
-            DataExecutor.GetReader(sql, out OleRead);
+            DataExecutor.GetReader(sql, ref OleRead);
             return OleRead;
         }
 

@@ -1,0 +1,1 @@
+<%@ Application Inherits="mitevia.web.Global" Language="C#" %>
