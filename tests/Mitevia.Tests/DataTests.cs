@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Mitevia.Tests
 {
-    /// <summary>Run inside the site's application domain through InSite.Call; each returns text to check.</summary>
-    public static class Rules
+    /// <summary>Run inside the site's application domain through InSite.Call; each returns text to check. Each test file may add its own part.</summary>
+    public static partial class Rules
     {
         public static string TopQuery()
         {
