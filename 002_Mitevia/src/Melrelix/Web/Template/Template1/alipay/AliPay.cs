@@ -7,14 +7,14 @@ using System.Web;
 namespace Melrelix.Web.Template.Template1.alipay
 {
 	/// <summary>
-	/// 生成支付宝网关地址：参数按名称排序，与商户密钥一起做MD5签名
+	/// 生成支付宝网关地址：参数按名称排序（空值不参与），与商户密钥一起做MD5签名
 	/// </summary>
 	public class AliPay
 	{
 		public string CreatUrl(string gateway,string service,string partner,string sign_type,string out_trade_no,
 			string subject,string body,string payment_type,string price,string return_url,string seller_email,string key,
-			string show_url,string input_charset,string notify_url,string method,string royalty_type,string buyer_email,
-			string logistics_type,string logistics_fee,string logistics_payment,string quantity)
+			string show_url,string input_charset,string notify_url,string logistics_type,string logistics_fee,string logistics_payment,
+			string logistics_type_1,string logistics_fee_1,string logistics_payment_1,string quantity)
 		{
 			SortedList para=new SortedList(StringComparer.Ordinal);
 			para.Add("service",service);
@@ -29,11 +29,12 @@ namespace Melrelix.Web.Template.Template1.alipay
 			para.Add("notify_url",notify_url);
 			para.Add("show_url",show_url);
 			para.Add("seller_email",seller_email);
-			para.Add("buyer_email",buyer_email);
-			para.Add("royalty_type",royalty_type);
 			para.Add("logistics_type",logistics_type);
 			para.Add("logistics_fee",logistics_fee);
 			para.Add("logistics_payment",logistics_payment);
+			para.Add("logistics_type_1",logistics_type_1);
+			para.Add("logistics_fee_1",logistics_fee_1);
+			para.Add("logistics_payment_1",logistics_payment_1);
 			para.Add("_input_charset",input_charset);
 			Encoding encoding=Encoding.GetEncoding(input_charset);
 
@@ -41,6 +42,8 @@ namespace Melrelix.Web.Template.Template1.alipay
 			StringBuilder url=new StringBuilder(gateway);
 			foreach(DictionaryEntry de in para)
 			{
+				if((string)de.Value==null || (string)de.Value=="")
+					continue;
 				if(plain.Length>0)
 				{
 					plain.Append("&");
