@@ -44,7 +44,7 @@ namespace Mitevia.Tests
         /// <summary>Runs a query on the site's database and returns the first column of the first row.</summary>
         public string Scalar(string sql)
         {
-            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db))
+            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db + ";Journal Mode=WAL"))
             {
                 conn.Open();
                 using (var cmd = conn.CreateCommand())
@@ -165,11 +165,13 @@ namespace Mitevia.Tests
             return d;
         }
 
-        /// <summary>Sets the cookie a successful login makes (the captcha can't be read by a test).</summary>
+        /// <summary>Sends the cookie a successful login makes (the captcha can't be read by a test). Its
+        /// VisitList holds raw commas, as the login writes it: Mono's HttpCookie does not decode %2C, and a
+        /// CookieContainer refuses commas, so it goes as a header of its own beside the container's cookies.</summary>
         public void LogInAs(string user, string visitList)
         {
-            var c = new Cookie("userInfo", "master_cookies=12345678&username=" + user + "&VisitList=" + visitList.Replace(",", "%2C"), "/");
-            Cookies.Add(new Uri(baseUrl), c);
+            Http.DefaultRequestHeaders.Remove("Cookie");
+            Http.DefaultRequestHeaders.Add("Cookie", "userInfo=master_cookies=12345678&username=" + user + "&VisitList=" + visitList);
         }
     }
 }
