@@ -613,7 +613,7 @@ namespace mitevia.web.Template
 						}
 					}
 					//判断是否在线支付
-					if(this.ViewState["advshow"].ToString() == "1")
+					if(this.ViewState["advshow"].ToString() == "1" && payOption != "货到付款")
 					{
 						if(payOption == "支付宝")
 						{
