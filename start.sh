@@ -14,7 +14,11 @@ mkdir -p "$run/tmp"
 
 stop() {
   for p in nginx mono; do
-    if [ -f "$run/$p.pid" ]; then kill "$(cat "$run/$p.pid")" 2>/dev/null || true; rm -f "$run/$p.pid"; fi
+    if [ -f "$run/$p.pid" ]; then
+      pid=$(cat "$run/$p.pid"); kill "$pid" 2>/dev/null || true
+      for i in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
+      rm -f "$run/$p.pid"
+    fi
   done
 }
 if [ "$1" = stop ]; then stop; exit 0; fi
