@@ -27,7 +27,8 @@ namespace Wuqi.Webdiyer
 		public int CurrentPageIndex
 		{
 			get { return ViewState["CurrentPageIndex"] == null ? 1 : (int)ViewState["CurrentPageIndex"]; }
-			set { ViewState["CurrentPageIndex"] = value; }
+			// As the real control's, the index never goes below the first page.
+			set { ViewState["CurrentPageIndex"] = Math.Max(1, value); }
 		}
 
 		public int PageSize

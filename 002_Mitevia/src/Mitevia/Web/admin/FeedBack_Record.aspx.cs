@@ -99,8 +99,8 @@ namespace mitevia.web.admin
             else
             {
                 Panel2.Visible = true;
-                HyperLink1.NavigateUrl = "../upload/" + Upload;
-                ViewState["url"] = "../upload/" + Upload;
+                HyperLink1.NavigateUrl = "../Upload/" + Upload;
+                ViewState["url"] = "../Upload/" + Upload;
             }
             if (v_result == "1")
             {
