@@ -44,6 +44,8 @@ namespace Mitevia.Tests
         /// <summary>Runs a query on the site's database and returns the first column of the first row.</summary>
         public string Scalar(string sql)
         {
+            // WAL as the site's connections use it: the default open would switch the file back to
+            // a rollback journal, which fails while the site holds a reader open.
             using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db + ";Journal Mode=WAL"))
             {
                 conn.Open();
