@@ -41,10 +41,12 @@ namespace Mitevia.Tests
         /// <summary>A client with its own cookies; redirects are not followed so tests can see them.</summary>
         public Client NewClient() { return new Client(BaseUrl); }
 
-        /// <summary>Runs a query on the site's database and returns the first column of the first row.</summary>
+        /// <summary>Runs a query on the site's database and returns the first column of the first row.
+        /// WAL as the site uses it: the default (Delete) switches the mode back, which fails while the
+        /// site holds a connection open (DbObjectForAccess.Exesqlcomm leaves its connection open).</summary>
         public string Scalar(string sql)
         {
-            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db))
+            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db + ";Journal Mode=WAL"))
             {
                 conn.Open();
                 using (var cmd = conn.CreateCommand())
@@ -168,7 +170,9 @@ namespace Mitevia.Tests
         /// <summary>Sets the cookie a successful login makes (the captcha can't be read by a test).</summary>
         public void LogInAs(string user, string visitList)
         {
-            var c = new Cookie("userInfo", "master_cookies=12345678&username=" + user + "&VisitList=" + visitList.Replace(",", "%2C"), "/");
+            // Mono reads subkey values raw (no %2C decoding), and a Cookie value with commas must be
+            // quoted; the quotes stick to the first and last subkeys, so those are dummies.
+            var c = new Cookie("userInfo", "\"q=1&master_cookies=12345678&username=" + user + "&VisitList=" + visitList + "&z=1\"", "/");
             Cookies.Add(new Uri(baseUrl), c);
         }
     }
