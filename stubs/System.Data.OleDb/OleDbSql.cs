@@ -105,7 +105,9 @@ namespace System.Data.OleDb
                 {
                     if (!r.Read()) throw new OleDbException("Cannot find table '" + table + "'.");
                     table = r.GetString(0);
-                    create = r.GetString(1);
+                    // The stored CREATE text keeps its comments; drop them (not inside quotes) so
+                    // they are not read as part of a column definition.
+                    create = Regex.Replace(r.GetString(1), @"('[^']*'|""[^""]*""|\[[^\]]*\])|--[^\n]*|/\*[\s\S]*?\*/", "$1");
                 }
                 var others = new List<string>();
                 using (var c = cmd("SELECT sql FROM sqlite_master WHERE type IN ('index','trigger') AND tbl_name=@t AND sql IS NOT NULL"))
