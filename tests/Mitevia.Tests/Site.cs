@@ -44,7 +44,8 @@ namespace Mitevia.Tests
         /// <summary>Runs a query on the site's database and returns the first column of the first row.</summary>
         public string Scalar(string sql)
         {
-            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db))
+            // WAL as the site's connections set it: switching the journal mode fails while one is open.
+            using (var conn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Db + ";Journal Mode=WAL"))
             {
                 conn.Open();
                 using (var cmd = conn.CreateCommand())
