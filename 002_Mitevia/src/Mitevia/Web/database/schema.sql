@@ -122,7 +122,7 @@ CREATE TABLE info (
     id         INTEGER PRIMARY KEY AUTOINCREMENT,                       -- 0
     name       VARCHAR(50)  NOT NULL DEFAULT '',                        -- 1
     bid        INTEGER      NOT NULL DEFAULT 0,                         -- 2
-    upload     TEXT         NOT NULL DEFAULT '',                        -- 3 uploaded file name
+    upload     VARCHAR(50)  NOT NULL DEFAULT '',                        -- 3 uploaded file name; IosUpdate makes it Memo
     riqi       DATETIME     NOT NULL DEFAULT (datetime('now','localtime')), -- 4
     cc         INTEGER      NOT NULL DEFAULT 1,                         -- 5
     [view]     INTEGER      NOT NULL DEFAULT 0,                         -- 6 1 = read by an admin
