@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Bussiness;
 using Xunit;
+using static Mitevia.Tests.Check;
 
 namespace Mitevia.Tests
 {
@@ -25,14 +26,6 @@ namespace Mitevia.Tests
         const string WrongCode = "请输入正确的验证码..";
         readonly Site site;
         public AdminAccessTests(Site site) { this.site = site; }
-
-        static string Text(HttpResponseMessage r) { return r.Content.ReadAsStringAsync().Result; }
-
-        static string Md5(string s)
-        {
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-                return string.Concat(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
-        }
 
         string NewUser(string pass, string visits)
         {

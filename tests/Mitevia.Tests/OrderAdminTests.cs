@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Bussiness;
 using Xunit;
+using static Mitevia.Tests.Check;
 
 namespace Mitevia.Tests
 {
@@ -61,8 +62,6 @@ namespace Mitevia.Tests
             c.LogInAs("admin", "0,1,2,3,4,5,6,7,8,9");
             return c;
         }
-
-        static string Text(HttpResponseMessage r) { return r.Content.ReadAsStringAsync().Result; }
 
         static string[] Cells(string html, string pattern)
         {

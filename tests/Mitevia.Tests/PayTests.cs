@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
+using static Mitevia.Tests.Check;
 
 namespace Mitevia.Tests
 {
@@ -205,12 +206,6 @@ namespace Mitevia.Tests
                 site.Exec("update config set merchant_id='" + o[0].Replace("'", "''") + "',merchant_key='" + o[1].Replace("'", "''")
                     + "',seller_email='" + o[2].Replace("'", "''") + "' where jk='" + jk + "'");
             }
-        }
-
-        static string Md5(string plain)
-        {
-            byte[] h = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(plain));
-            return string.Concat(h.Select(b => b.ToString("X2")));
         }
 
         static Dictionary<string, string> Query(string url)

@@ -124,6 +124,19 @@ namespace Mitevia.Tests
         }
     }
 
+    /// <summary>Small helpers the test files share.</summary>
+    public static class Check
+    {
+        public static string Text(HttpResponseMessage r) { return r.Content.ReadAsStringAsync().Result; }
+
+        /// <summary>Upper-case hex MD5 of the text's UTF-8 bytes.</summary>
+        public static string Md5(string s)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return string.Concat(System.Linq.Enumerable.Select(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(s)), b => b.ToString("X2")));
+        }
+    }
+
     [CollectionDefinition("site")]
     public class SiteCollection : ICollectionFixture<Site> { }
 
