@@ -66,7 +66,8 @@ namespace Mitevia.Tests
 
         static void Until(Func<bool> done)
         {
-            for (int i = 0; i < 60 && !done(); i++) Thread.Sleep(500);
+            Func<bool> ask = () => { try { return done(); } catch (AggregateException) { return false; } };
+            for (int i = 0; i < 60 && !ask(); i++) Thread.Sleep(500);
             Assert.True(done());
         }
 
@@ -82,9 +83,11 @@ namespace Mitevia.Tests
         {
             for (int i = 0; ; i++)
             {
-                var r = c.PostBack("SetUp.aspx", c.GetText("SetUp.aspx"), new Dictionary<string, string> { { "tb_filename", folder }, { "BtSave", "保存" } });
+                HttpResponseMessage r = null;
+                try { r = c.PostBack("SetUp.aspx", c.GetText("SetUp.aspx"), new Dictionary<string, string> { { "tb_filename", folder }, { "BtSave", "保存" } }); }
+                catch (AggregateException) when (i < 4) { }
                 Thread.Sleep(1500);
-                if (r.StatusCode == HttpStatusCode.Found || i == 2) return r;
+                if ((r != null && r.StatusCode == HttpStatusCode.Found) || i == 4) return r;
             }
         }
 
