@@ -1,7 +1,6 @@
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using System.Web;
+using System.Web.Security;
 
 namespace Melrelix.Web.Template.tenpay
 {
@@ -48,10 +47,7 @@ namespace Melrelix.Web.Template.tenpay
 				return false;
 			string plain="cmdno=1&date="+date+"&bargainor_id="+bargainor_id+"&transaction_id="+Transaction_id
 				+"&sp_billno="+sp_billno+"&total_fee="+total_fee+"&fee_type=1&return_url="+return_url+"&attach="+attach;
-			byte[] hash=MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(plain+"&key="+key));
-			StringBuilder sign=new StringBuilder(32);
-			foreach(byte b in hash)
-				sign.Append(b.ToString("X2"));
+			string sign=FormsAuthentication.HashPasswordForStoringInConfigFile(plain+"&key="+key,"MD5");
 			url=paygateurl+"?cmdno=1&date="+date+"&bank_type=0&desc="+HttpUtility.UrlEncode(desc)+"&purchaser_id=&bargainor_id="+bargainor_id
 				+"&transaction_id="+Transaction_id+"&sp_billno="+sp_billno+"&total_fee="+total_fee+"&fee_type=1&return_url="+HttpUtility.UrlEncode(return_url)
 				+"&attach="+HttpUtility.UrlEncode(attach)+"&sign="+sign;
