@@ -94,6 +94,10 @@ namespace Mitevia.Tests
                 Assert.Contains(">成功<", ok);
                 Assert.Contains(">" + num + "<", ok);
                 Assert.Equal("88|1|快钱支付|2024-01-31 15:30:00", site.Scalar(state));
+
+                // prices are text that may hold decimals
+                Assert.Contains(">成功<", receive("66.5", "Y", mac("66.5", "Y")));
+                Assert.Equal("66.5|1|快钱支付|2024-01-31 15:30:00", site.Scalar(state));
             }));
         }
 
@@ -214,7 +218,7 @@ namespace Mitevia.Tests
             return q.AllKeys.ToDictionary(k => k, k => q[k]);
         }
 
-        static string Field(string page, string name)
+        internal static string Field(string page, string name)
         {
             Match m = Regex.Match(page, "<input[^>]*name=\"" + name + "\"[^>]*value=\"([^\"]*)\"");
             Assert.True(m.Success, name);

@@ -182,6 +182,35 @@ namespace Mitevia.Tests
             finally { site.Exec("update config set look=0 where jk='支付宝'"); }
         }
 
+        // Job 8: the PayPal page posts the order to PayPal's web checkout with the account and first currency of its settings.
+        [Fact]
+        public void PaypalChoiceOpensAFormForPaypalsCheckout()
+        {
+            string id = NewCategory("1", "66.5", "1");
+            string[] old = site.Scalar("select [user]||char(1)||vendor||char(1)||look from config where jk='paypal'").Split('\u0001');
+            site.Exec("update config set [user]='pp@example.com',vendor=',USD',look=1 where jk='paypal'");
+            try
+            {
+                var c = site.NewClient();
+                string page = c.GetText("index.aspx?typeId=" + id);
+                var f = Good(page);
+                f["ddlJk"] = site.Scalar("select id from config where jk='paypal'");
+                string to = PostMultipart(c, page, f, "", new byte[0]).Headers.Location.ToString();
+                string num = site.Scalar("select name from info where bid=" + id);
+                Assert.Equal("/Web/pay/paypals/pay.aspx?orderId=" + num + "&amount=66.5&bid=" + id, to);
+                string pay = c.GetText(to);
+                Assert.Contains("<span id=\"lbOrderId\">" + num + "</span>", pay);
+                Assert.Contains("<span id=\"lbAmount\">66.5</span>", pay);
+                Assert.Contains("action=\"https://www.sandbox.paypal.com/cgi-bin/webscr\"", pay);
+                Assert.Equal("pp@example.com", PayTests.Field(pay, "business"));
+                Assert.Equal(num, PayTests.Field(pay, "invoice"));
+                Assert.Equal("66.5", PayTests.Field(pay, "amount"));
+                Assert.Equal("USD", PayTests.Field(pay, "currency_code"));
+                Assert.Equal(site.BaseUrl + "pay/paypals/Success.aspx?orderId=" + num, PayTests.Field(pay, "return"));
+            }
+            finally { site.Exec("update config set [user]='" + old[0] + "',vendor='" + old[1] + "',look=" + old[2] + " where jk='paypal'"); }
+        }
+
         [Fact]
         public void IpFilterBlocksMatchesOrAdmitsOnlyMatches()
         {
