@@ -167,11 +167,11 @@ namespace DataAccess
 		public bool UpdatePay(string amount,string zfrq,string v_result,string jk,string name)
 		{
 			// amount, zfrq and v_result arrive as strings and are converted by the provider to
-			// Integer and Date when the command runs.
+			// Currency, Date and Integer when the command runs.
 			this.sql="update [info] set amount=?,zfrq=?,v_result=?,jk=? where name=?";
 			OleDbParameter[] p_parameter = 
 				{
-					new OleDbParameter("@amount",OleDbType.Integer),
+					new OleDbParameter("@amount",OleDbType.Currency),
 					new OleDbParameter("@zfrq",OleDbType.Date),
 					new OleDbParameter("@v_result",OleDbType.Integer),
 					new OleDbParameter("@jk",OleDbType.VarChar, 50),
