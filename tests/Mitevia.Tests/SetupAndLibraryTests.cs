@@ -230,8 +230,8 @@ namespace Mitevia.Tests
 
         void AddContent(string name, int market)
         {
-            site.Exec("insert into content(shopxpptname,zhuang,isbn,shopxpptcontent,shichangjia,shopxphyjia,shopxpvjia,shopxpse_id,shopxpbe_id,bh) " +
-                "values('" + name + "','Z1','I1',' it''s ','" + market + "',45,40,3,4,'B1')");
+            site.Exec("insert into content(shopxpptname,zhuang,isbn,shopxpptcontent,shichangjia,shopxphyjia,shopxpvjia,shopxpse_id,shopxpbe_id,upfilepic,bh) " +
+                "values('" + name + "','Z1','I1',' it''s ','" + market + "',45,40,3,4,'P1.jpg','B1')");
         }
 
         // Job 26.
@@ -244,7 +244,7 @@ namespace Mitevia.Tests
             {
                 Assert.Equal("True", InSite.Call(site, "ImportProducts"));
                 string where = " from shopxp_product where shopxpptname='" + name + "'";
-                Assert.Equal("9.0|100|it\"s|Z1Z1Z1Z1|3|4|B1", site.Scalar("select dazhe||'|'||kucun||'|'||shopxpptcontent||'|'||p1||p2||p3||p4||'|'||shopxpse_id||'|'||shopxpbe_id||'|'||bh" + where));
+                Assert.Equal("9.0|100|it\"s|P1.jpg|Z1Z1Z1Z1|3|4|B1", site.Scalar("select dazhe||'|'||kucun||'|'||shopxpptcontent||'|'||upfilepic||'|'||p1||p2||p3||p4||'|'||shopxpse_id||'|'||shopxpbe_id||'|'||bh" + where));
                 Assert.Equal("True", InSite.Call(site, "ApplyDiscount"));
                 Assert.Equal("0.9|件|商品编号", site.Scalar("select round(dazhe,2)||'|'||productdanwei||'|'||bh1" + where));
             }
