@@ -86,7 +86,9 @@ namespace Mitevia.Tests
         public void ListShowsFirstFieldAndPayStateTenOrdersAPage()
         {
             string bid = NewCategory();
-            for (int i = 1; i <= 12; i++) Order(bid, "c" + i, i == 2 ? "货到付款" : "");
+            // each a second older than the one before, so the list (newest first) keeps c1 to c9 on page 1
+            for (int i = 1; i <= 12; i++)
+                site.Exec("update info set riqi='2090-01-01 00:00:" + (60 - i) + "' where name='" + Order(bid, "c" + i, i == 2 ? "货到付款" : "") + "'");
             site.Exec("update info set v_result=1, jk='支付宝', riqi='2099-01-01 00:00:00' where name='" + Order(bid, "paid") + "'");
             var c = Admin();
             string path = "admin/FeedBack.aspx?bid=" + bid, page = c.GetText(path);
