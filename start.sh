@@ -61,7 +61,7 @@ http {
   }
 }
 CONF
-nginx -c "$run/nginx.conf" -p "$run" -g 'daemon on;'
+/usr/sbin/nginx -c "$run/nginx.conf" -p "$run" -g 'daemon on;'
 
 for i in $(seq 1 120); do
   code=$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$port/Web/admin/login.aspx" || true)
