@@ -12,7 +12,7 @@ namespace System.Data.OleDb
         private string name = "";
         private string sourceColumn = "";
 
-        public OleDbParameter() { OleDbType = OleDbType.VarWChar; Direction = ParameterDirection.Input; SourceVersion = DataRowVersion.Current; }
+        public OleDbParameter() { OleDbType = OleDbType.VarChar; Direction = ParameterDirection.Input; SourceVersion = DataRowVersion.Current; }
         public OleDbParameter(string name, OleDbType dbType) : this() { ParameterName = name; OleDbType = dbType; }
         public OleDbParameter(string name, OleDbType dbType, int size) : this(name, dbType) { Size = size; }
 
@@ -32,13 +32,9 @@ namespace System.Data.OleDb
             {
                 switch (OleDbType)
                 {
-                    case OleDbType.SmallInt: case OleDbType.TinyInt: return DbType.Int16;
                     case OleDbType.Integer: return DbType.Int32;
-                    case OleDbType.BigInt: return DbType.Int64;
-                    case OleDbType.Date: case OleDbType.DBDate: case OleDbType.DBTimeStamp: return DbType.DateTime;
-                    case OleDbType.Boolean: return DbType.Boolean;
-                    case OleDbType.Single: case OleDbType.Double: return DbType.Double;
-                    case OleDbType.Currency: case OleDbType.Decimal: case OleDbType.Numeric: return DbType.Decimal;
+                    case OleDbType.Date: return DbType.DateTime;
+                    case OleDbType.Currency: return DbType.Decimal;
                     default: return DbType.String;
                 }
             }
@@ -46,19 +42,15 @@ namespace System.Data.OleDb
             {
                 switch (value)
                 {
-                    case DbType.Int16: case DbType.Byte: OleDbType = OleDbType.SmallInt; break;
                     case DbType.Int32: OleDbType = OleDbType.Integer; break;
-                    case DbType.Int64: OleDbType = OleDbType.BigInt; break;
                     case DbType.Date: case DbType.DateTime: OleDbType = OleDbType.Date; break;
-                    case DbType.Boolean: OleDbType = OleDbType.Boolean; break;
-                    case DbType.Single: case DbType.Double: OleDbType = OleDbType.Double; break;
-                    case DbType.Currency: case DbType.Decimal: OleDbType = OleDbType.Decimal; break;
-                    default: OleDbType = OleDbType.VarWChar; break;
+                    case DbType.Currency: case DbType.Decimal: OleDbType = OleDbType.Currency; break;
+                    default: OleDbType = OleDbType.VarChar; break;
                 }
             }
         }
 
-        public override void ResetDbType() { OleDbType = OleDbType.VarWChar; }
+        public override void ResetDbType() { OleDbType = OleDbType.VarChar; }
 
         // The SQLite parameter for this one, with the value converted to its OleDbType.
         // Throws FormatException/InvalidCastException/OverflowException for a value that
@@ -73,22 +65,12 @@ namespace System.Data.OleDb
             string s = v as string;
             switch (type)
             {
-                case DbType.Int16:
                 case DbType.Int32:
-                case DbType.Int64:
-                    long n = s != null ? long.Parse(s.Trim(), NumberStyles.Integer, inv) : Convert.ToInt64(v, inv);
-                    if (type == DbType.Int16) v = checked((short)n);
-                    else if (type == DbType.Int32) v = checked((int)n);
-                    else v = n;
+                    v = s != null ? int.Parse(s.Trim(), NumberStyles.Integer, inv) : Convert.ToInt32(v, inv);
                     break;
                 case DbType.DateTime:
                     v = s != null ? ParseDate(s) : Convert.ToDateTime(v, inv);
                     break;
-                case DbType.Boolean:
-                    bool b;
-                    v = s != null ? (bool.TryParse(s.Trim(), out b) ? b : long.Parse(s.Trim(), inv) != 0) : Convert.ToBoolean(v, inv);
-                    break;
-                case DbType.Double:
                 case DbType.Decimal:
                     // Kept as a REAL so SQLite compares it as a number.
                     type = DbType.Double;

@@ -1,7 +1,6 @@
 // Stand-in for System.Data.OleDb over SQLite (Mono.Data.Sqlite): Mono's OleDb is not
 // implemented and the Jet provider can't be had. This turns the Access SQL the code sends
 // into SQLite SQL: parameter markers, #date# literals, TOP n, ALTER COLUMN.
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -73,20 +72,18 @@ namespace System.Data.OleDb
         }
 
         private static readonly Regex alterColumn = new Regex(
-            @"^\s*alter\s+table\s+(\[[^\]]+\]|\w+)\s+alter\s+column\s+(\[[^\]]+\]|\w+)\s+(\w+(\s*\(\s*\d+\s*\))?)\s*;?\s*$",
-            RegexOptions.IgnoreCase);
+            @"^\s*alter\s+table\s+(\w+)\s+alter\s+column\s+(\w+)\s+(\w+(\(\d+\))?)\s*$", RegexOptions.IgnoreCase);
 
-        // Access DDL "ALTER TABLE t ALTER COLUMN c Type": SQLite can't alter a column, so the
-        // table is rebuilt with the new declared type. Returns -1 when sql is not such a
-        // statement, 0 when the column already had that type, 1 when it was changed.
+        // Access DDL "ALTER TABLE t ALTER COLUMN c Type" (IosUpdate's "... upload Memo"): SQLite
+        // can't alter a column, so the table is rebuilt from its stored CREATE text with the new
+        // declared type. Returns -1 when sql is not such a statement, 0 when the column already
+        // had that type, 1 when it was changed.
         internal static int AlterColumn(SqliteConnection cnn, SqliteTransaction outer, string sql)
         {
             Match m = alterColumn.Match(sql);
             if (!m.Success) return -1;
-            string table = m.Groups[1].Value.Trim('[', ']');
-            string column = m.Groups[2].Value.Trim('[', ']');
-            string newType = Regex.Replace(m.Groups[3].Value, @"\s+", "").ToUpperInvariant();
-            if (newType == "MEMO" || newType == "LONGTEXT" || newType == "LONGCHAR" || newType == "NOTE") newType = "TEXT";
+            string table = m.Groups[1].Value;
+            string newType = m.Groups[3].Value.ToUpperInvariant() == "MEMO" ? "TEXT" : m.Groups[3].Value;
 
             SqliteTransaction tx = outer ?? cnn.BeginTransaction();
             try
@@ -96,62 +93,25 @@ namespace System.Data.OleDb
                     var c = cnn.CreateCommand();
                     c.CommandText = text;
                     c.Transaction = tx;
-                    c.Parameters.Add(new SqliteParameter("@t", table));
                     return c;
                 };
                 string create;
-                using (var c = cmd("SELECT name, sql FROM sqlite_master WHERE type='table' AND name=@t COLLATE NOCASE"))
-                using (var r = c.ExecuteReader())
+                using (var c = cmd("SELECT sql FROM sqlite_master WHERE type='table' AND name=@t"))
                 {
-                    if (!r.Read()) throw new OleDbException("Cannot find table '" + table + "'.");
-                    table = r.GetString(0);
-                    // The stored CREATE text keeps its comments; drop them (not inside quotes) so
-                    // they are not read as part of a column definition.
-                    create = Regex.Replace(r.GetString(1), @"('[^']*'|""[^""]*""|\[[^\]]*\])|--[^\n]*|/\*[\s\S]*?\*/", "$1");
+                    c.Parameters.Add(new SqliteParameter("@t", table));
+                    create = c.ExecuteScalar() as string;
                 }
-                var others = new List<string>();
-                using (var c = cmd("SELECT sql FROM sqlite_master WHERE type IN ('index','trigger') AND tbl_name=@t AND sql IS NOT NULL"))
-                using (var r = c.ExecuteReader())
-                    while (r.Read()) others.Add(r.GetString(0));
-
-                int open = create.IndexOf('('), close = create.LastIndexOf(')');
-                List<string> defs = SplitTopLevel(create.Substring(open + 1, close - open - 1));
-                int changed = -1;
-                for (int k = 0; k < defs.Count && changed < 0; k++)
-                {
-                    string def = defs[k].Trim();
-                    int nameEnd = def[0] == '[' ? def.IndexOf(']') + 1
-                                : def[0] == '"' || def[0] == '`' ? def.IndexOf(def[0], 1) + 1
-                                : Regex.Match(def, @"^\S+").Length;
-                    if (!string.Equals(def.Substring(0, nameEnd).Trim('[', ']', '"', '`'), column, StringComparison.OrdinalIgnoreCase))
-                        continue;
-                    string rest = def.Substring(nameEnd);
-                    // The declared type runs up to the first column-constraint keyword.
-                    Match type = Regex.Match(rest, @"^(\s*(\(\s*[^)]*\)|(?!(constraint|primary|not|null|unique|check|default|collate|references|generated|as)\b)\w+))*", RegexOptions.IgnoreCase);
-                    if (Regex.Replace(type.Value, @"\s+", "").Equals(newType, StringComparison.OrdinalIgnoreCase))
-                        changed = 0;
-                    else
-                    {
-                        defs[k] = defs[k].Substring(0, defs[k].Length - defs[k].TrimStart().Length) + def.Substring(0, nameEnd) + " " + newType + rest.Substring(type.Length);
-                        changed = 1;
-                    }
-                }
-                if (changed < 0) throw new OleDbException("Cannot find column '" + column + "' in table '" + table + "'.");
+                if (create == null) throw new OleDbException("Cannot find table '" + table + "'.");
+                // The column's line of the CREATE text: its name, then its declared type.
+                Group type = Regex.Match(create, @"(?m)^\s*" + m.Groups[2].Value + @"\s+(\w+(\(\d+\))?)", RegexOptions.IgnoreCase).Groups[1];
+                if (!type.Success) throw new OleDbException("Cannot find column '" + m.Groups[2].Value + "' in table '" + table + "'.");
+                int changed = type.Value.Equals(newType, StringComparison.OrdinalIgnoreCase) ? 0 : 1;
                 if (changed == 1)
                 {
-                    string q = "\"" + table.Replace("\"", "\"\"") + "\"";
-                    string tmp = "\"" + (table + "__oledb_new").Replace("\"", "\"\"") + "\"";
-                    var steps = new List<string>
-                    {
-                        "CREATE TABLE " + tmp + " (" + string.Join(",", defs) + ")",
-                        "INSERT INTO " + tmp + " SELECT * FROM " + q,
-                        "DROP TABLE " + q,
-                        "PRAGMA legacy_alter_table=ON",
-                        "ALTER TABLE " + tmp + " RENAME TO " + q,
-                        "PRAGMA legacy_alter_table=OFF"
-                    };
-                    steps.AddRange(others);
-                    foreach (string step in steps)
+                    string rebuilt = create.Remove(type.Index, type.Length).Insert(type.Index, newType);
+                    rebuilt = Regex.Replace(rebuilt, @"^CREATE TABLE\s+""?\w+""?", "CREATE TABLE " + table + "__oledb_new", RegexOptions.IgnoreCase);
+                    foreach (string step in new[] { rebuilt, "INSERT INTO " + table + "__oledb_new SELECT * FROM " + table,
+                        "DROP TABLE " + table, "ALTER TABLE " + table + "__oledb_new RENAME TO " + table })
                         using (var c = cmd(step)) c.ExecuteNonQuery();
                 }
                 if (outer == null) tx.Commit();
@@ -162,26 +122,6 @@ namespace System.Data.OleDb
                 if (outer == null) tx.Rollback();
                 throw;
             }
-        }
-
-        // Splits a column-definition list at the commas outside parentheses and quotes.
-        private static List<string> SplitTopLevel(string s)
-        {
-            var parts = new List<string>();
-            int depth = 0, start = 0;
-            char quote = '\0';
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (quote != '\0') { if (c == quote) quote = '\0'; }
-                else if (c == '\'' || c == '"' || c == '`') quote = c;
-                else if (c == '[') quote = ']';
-                else if (c == '(') depth++;
-                else if (c == ')') depth--;
-                else if (c == ',' && depth == 0) { parts.Add(s.Substring(start, i - start)); start = i + 1; }
-            }
-            parts.Add(s.Substring(start));
-            return parts;
         }
     }
 }
