@@ -95,7 +95,6 @@ CREATE TABLE Definitons (
     bid         INTEGER      NOT NULL DEFAULT 0,
     px          INTEGER      DEFAULT 0
 );
-CREATE INDEX Definitons_bid ON Definitons (bid);
 
 -- Options of a radio/check/drop-down field. Data_Form.cs, admin/add_FormList.aspx.cs,
 -- admin/Form.aspx.cs, admin/FeedBack_Edit.aspx.cs, Template/index.aspx.cs.
@@ -107,7 +106,6 @@ CREATE TABLE Lists (
     [Value]    VARCHAR(50)  NOT NULL DEFAULT '',
     Label      VARCHAR(50)  NOT NULL DEFAULT ''
 );
-CREATE INDEX Lists_FieldName ON Lists (FieldName);
 
 -- Orders. Data_Records.cs, Data_Form.getInfo, Buss_Records.DeleteInfo, admin/FeedBack.aspx.cs
 -- (paged list via Data_FormType.DataTablePageSplit, date range on riqi), admin/FeedBack_Record,
@@ -132,8 +130,6 @@ CREATE TABLE info (
     zfrq       DATETIME,                                                -- 10 payment date
     goodState  VARCHAR(50)  NOT NULL DEFAULT ''                         -- 11 order state text
 );
-CREATE INDEX info_name ON info (name);
-CREATE INDEX info_bid ON info (bid);
 
 -- Field values of an order. Data_Records.cs, Buss_Records.cs (AddRecords, DeleteInfo),
 -- admin/FeedBack.aspx.cs, admin/FeedBack_Record, admin/feedBackState, admin/FeedBack_Edit,
@@ -147,7 +143,6 @@ CREATE TABLE records (
     kq      INTEGER      NOT NULL DEFAULT 0,
     cid     INTEGER      NOT NULL DEFAULT 0
 );
-CREATE INDEX records_bid ON records (bid);
 
 -- Templates. Data_template.cs, admin/Template.aspx.cs, admin/AddTemplate.aspx.cs,
 -- admin/Add_FormType.aspx.cs, index1/open1 and Template/index.aspx.cs (Folder, Name).
@@ -173,19 +168,9 @@ CREATE TABLE db_ip (
     ID       INTEGER PRIMARY KEY AUTOINCREMENT,
     Iid      INTEGER      NOT NULL DEFAULT 0,
     Ip       VARCHAR(50)  NOT NULL DEFAULT '',
-    AddTime  DATETIME     DEFAULT (datetime('now','localtime')),
+    AddTime  VARCHAR(50)  NOT NULL DEFAULT '',         -- DateTime.Now.ToString(), kept as written
     bid      INTEGER      DEFAULT 0
 );
-CREATE INDEX db_ip_Iid ON db_ip (Iid);
-
--- Add_IpRecords writes AddTime as DateTime.Now.ToString(), whose form follows the server's
--- culture (e.g. '01/31/2024 15:04:05'). A DATETIME column must hold ISO text to be read back as
--- a DateTime, so any value SQLite cannot read as a date is replaced by the insert's local time.
-CREATE TRIGGER db_ip_AddTime AFTER INSERT ON db_ip
-WHEN NEW.AddTime IS NULL OR datetime(NEW.AddTime) IS NULL
-BEGIN
-    UPDATE db_ip SET AddTime = datetime('now','localtime') WHERE ID = NEW.ID;
-END;
 
 -- Source products for ShopProductSync.ImportProducts (006_DataAccess/src/ShopProductSync.cs).
 -- Prices are converted with Convert.ToDecimal/ToDouble, so they are never NULL.
