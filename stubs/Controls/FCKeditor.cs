@@ -16,11 +16,9 @@ namespace FredCK.FCKeditorV2
 
 		public string Height { get; set; }
 
-		public string Width { get; set; }
-
 		protected override void Render(HtmlTextWriter writer)
 		{
-			writer.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\" rows=\"10\" cols=\"80\" style=\"width:" + (Width ?? "100%") + ";height:" + (Height ?? "200px") + "\">" + HttpUtility.HtmlEncode(Value) + "</textarea>");
+			writer.Write("<textarea name=\"" + UniqueID + "\" id=\"" + ClientID + "\" rows=\"10\" cols=\"80\" style=\"width:100%;height:" + (Height ?? "200px") + "\">" + HttpUtility.HtmlEncode(Value) + "</textarea>");
 		}
 
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
