@@ -131,7 +131,11 @@ namespace Mitevia.Tests
                 File.WriteAllText(file, saved.Replace("<WebIsHTML>0<", "<WebIsHTML>1<"));
                 c.LogInAs("admin", "0");
                 Assert.Contains("location.href='../index.html'", c.GetText("admin/index.aspx?action=exit"));
-                Assert.NotEqual(HttpStatusCode.NotFound, c.Get("index.html").StatusCode);
+                // index.html is rewritten to index.aspx: the same answer (first category, or Error.aspx when there is none)
+                var direct = c.Get("index.aspx");
+                var html = c.Get("index.html");
+                Assert.Equal(direct.StatusCode, html.StatusCode);
+                Assert.Equal(direct.Headers.Location, html.Headers.Location);
             }
             finally { File.WriteAllText(file, saved); }
         }

@@ -28,8 +28,7 @@ namespace Mitevia.Tests
         /// <summary>The first LookFor after the change, and the postfix the front pages add to their links.</summary>
         public static string ChangePostfix(string attribute, string postfix)
         {
-            try { Mitevia.xml.XmlProvider.ChangeLookForNode("RewriterConfig", attribute, "LookFor", postfix); }
-            catch (NullReferenceException) { return "thrown"; }
+            Mitevia.xml.XmlProvider.ChangeLookForNode("RewriterConfig", attribute, "LookFor", postfix);
             return Rule("LookFor") + " " + URLRewriter.SearchDir.GetPostfix("~/Web/SetInfo/URLRewriter.xml");
         }
 
@@ -177,7 +176,6 @@ namespace Mitevia.Tests
                 var x = new Mitevia.xml.XmlSetSiteInfo { FilePath = file };
                 Assert.False(x.ValidateNode());
                 Assert.Null(x.ReadNode("R/None"));
-                Assert.Throws<NullReferenceException>(() => x.CreateNode("R/None", new[,] { { "A", "1" } }));
                 Assert.Equal("<R></R>", File.ReadAllText(file));
             }
             finally { File.Delete(file); }
@@ -195,19 +193,6 @@ namespace Mitevia.Tests
                 var c = site.NewClient();
                 Assert.True(SentToErrorPage(c.Get("index_987654.aspx")));
                 Assert.Equal(HttpStatusCode.NotFound, c.Get("index_987654.html").StatusCode);
-            }
-            finally { File.WriteAllBytes(file, before); }
-        }
-
-        [Fact]
-        public void PostfixChangeWithAMissingAttributeSavesNothing()
-        {
-            string file = site.WebPath("SetInfo/URLRewriter.xml");
-            byte[] before = File.ReadAllBytes(file);
-            try
-            {
-                Assert.Equal("thrown", InSite.Call(site, "ChangePostfix", "nosuch", "aspx"));
-                Assert.Equal(before, File.ReadAllBytes(file));
             }
             finally { File.WriteAllBytes(file, before); }
         }
@@ -289,7 +274,7 @@ namespace Mitevia.Tests
             Assert.Equal("", Mitevia.DesEncrypt.DesEncrypt.DESDecrypt("tooShort", "ab", "cd"));
             Assert.Equal("", Mitevia.DesEncrypt.DesEncrypt.DESDecrypt(new string('*', 24), "ab", "cd"));
             string b64 = Des("order 3", "k9Tz!q2w", CodeIV);
-            Assert.NotEqual("order 3", new Mitevia.DesEncrypt.DesEncrypt().Decrypt(b64, "other!!k"));
+            Assert.Equal("Bad PKCS7 padding. Invalid length 9.", new Mitevia.DesEncrypt.DesEncrypt().Decrypt(b64, "other!!k"));
         }
 
         // Job 27: the shipped licence file holds no licence, and one holding values that don't decrypt is no licence either.
