@@ -67,10 +67,11 @@ namespace Mitevia.xml
             {
                 string ele = node.InnerText;
                 string[] strArray;
-                // Text must contain a dot. Replace swaps every occurrence of the second segment:
-                // "index.htm" with "aspx" gives "index.aspx", but "a.b.b" with "x" gives "a.x.x".
+                // Text must contain a dot. Only the second segment is swapped: "index.htm" with
+                // "aspx" gives "index.aspx", and "a.b.b" with "x" gives "a.x.b".
                 strArray = ele.Split('.');
-                ele = ele.Replace(strArray[1], ChangeValue);//执行替换功能
+                strArray[1] = ChangeValue;
+                ele = string.Join(".", strArray);//执行替换功能
                 node.InnerText = ele;//重新赋值给原来的节点
             }
             else if (node.Name == root_name)

@@ -28,7 +28,7 @@ namespace DataAccess
         public DataTable Get_IpRecords(string TableName)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append(@"select [ID],[bid],[Ip],[AddTime],[name] from db_ip I inner join  bd_stype S on S.id=I.bid order by AddTime desc");
+            strSql.Append(@"select I.[ID],N.[bid],I.[Ip],I.[AddTime],S.[name] from (db_ip I inner join info N on N.id=I.Iid) inner join  bd_stype S on S.id=N.bid order by AddTime desc");
             return DataExecutor.GetDataTableBySqlcomm(TableName, strSql.ToString());
         }
 

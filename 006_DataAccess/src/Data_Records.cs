@@ -311,10 +311,13 @@ namespace DataAccess
 			// "-1" signals that no order has this name.
 			if(reader.Read())
 			{
-				return reader["goodState"].ToString();
+				string goodState=reader["goodState"].ToString();
+				reader.Close();
+				return goodState;
 			}
 			else
 			{
+				reader.Close();
 				return "-1";
 			}
 		}

@@ -40,10 +40,12 @@ namespace DataAccess
             DataExecutor.GetReader(ref dr, sql, para);
             if (dr.HasRows)
             {
+                dr.Close();
                 return true;
             }
             else
             {
+                dr.Close();
                 return false;
             }
         }
@@ -161,7 +163,9 @@ namespace DataAccess
             DataExecutor.GetReader(ref dr, sql, para);
             if (dr.Read())
             {
-                return dr["pass"].ToString();
+                string pass = dr["pass"].ToString();
+                dr.Close();
+                return pass;
             }
             else
             {

@@ -91,8 +91,8 @@ namespace DataAccess
 			{
 				// The connection is closed after every call, so the next call opens it again.
 				__Connection.Close();				
-				// Dispose(true) only acts when an adapter exists. It then disposes the adapter's
-				// select command and that command's connection, which is __Connection itself.
+				// Dispose(true) only acts when an adapter exists. It then disposes the adapter and
+				// its select command.
 				Dispose(true);
 			}
 		}
@@ -105,8 +105,6 @@ namespace DataAccess
 		/// </summary>
 		public bool Exesqlcomm(string Sqlcomm)
 		{
-			// This method has no finally block, so the connection stays open after it returns. A
-			// later call finds it open and uses it as it is.
 			if(!OpenConnection())
 				return false;
 
@@ -123,6 +121,10 @@ namespace DataAccess
 				ApplicationLog log=new ApplicationLog();
 				log.WriteError(ex.Message.Trim());
 				return false;
+			}
+			finally
+			{
+				__Connection.Close();
 			}
 
 			return true;
@@ -340,7 +342,8 @@ namespace DataAccess
 		{
 			// On success the reader goes to the caller and the connection is left open. With
 			// CloseConnection, closing the reader also closes the connection, so the caller must
-			// close the reader. On failure ResultDataReader keeps the value passed in.
+			// close the reader. On failure the connection is closed and ResultDataReader keeps the
+			// value passed in.
 			if(!OpenConnection())
 				return false;
 
@@ -356,6 +359,7 @@ namespace DataAccess
 			{
 				ApplicationLog log=new ApplicationLog();
 				log.WriteError(ex.Message.Trim());
+				__Connection.Close();
 				return false;
 			}
 
@@ -383,6 +387,7 @@ namespace DataAccess
 			{
 				ApplicationLog log=new ApplicationLog();
 				log.WriteError(ex.Message.Trim());
+				__Connection.Close();
 				return false;
 			}
 
@@ -417,6 +422,7 @@ namespace DataAccess
 			{
 				ApplicationLog log=new ApplicationLog();
 				log.WriteError(ex.Message.Trim());
+				__Connection.Close();
 				return false;
 			}
 
@@ -994,19 +1000,19 @@ namespace DataAccess
 		public void Dispose()
 		{ 
 			Dispose(true);
-			GC.SuppressFinalize(true);
+			__Connection.Dispose();
+			GC.SuppressFinalize(this);
 		}
 		protected virtual void Dispose(bool disposing)
 		{
-			// Only the adapter and what hangs off its select command are released here. A command
-			// made without an adapter is not disposed here.
+			// Only the adapter and its select command are released here, after each call. The
+			// shared connection is only closed by the calls, so the next call can open it again;
+			// Dispose() releases it. A command made without an adapter is not disposed here.
 			if (!disposing) return;
 			if (__DataAdpter != null)
 			{
 				if(__DataAdpter.SelectCommand!=null)
 				{
-					if(__Command.Connection!=null)
-						__DataAdpter.SelectCommand.Connection.Dispose();
 					__DataAdpter.SelectCommand.Dispose();
 				}
 				__DataAdpter.Dispose();

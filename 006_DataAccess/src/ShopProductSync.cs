@@ -31,9 +31,10 @@ namespace DataAccess
 				double jd;
 				xl=row["shopxphyjia"].ToString();
 				xs=row["shichangjia"].ToString();
-				// Discount in tenths: member price 45 over market price 50 gives 9.0.
-				jd=10*Convert.ToDouble(xl)/Convert.ToDouble(xs);
-				string s=string.Format("{0:0.0}",jd);
+				// Discount in tenths: member price 45 over market price 50 gives 9.0; a market
+				// price of 0 gives 10.0, no discount.
+				jd=Convert.ToDouble(xs)==0?10:10*Convert.ToDouble(xl)/Convert.ToDouble(xs);
+				string s=string.Format(CultureInfo.InvariantCulture,"{0:0.0}",jd);
 				string content="insert into shopxp_product(shopxpptname,zhuang,isbn,shopxpptcontent,shichangjia,shopxphyjia,shopxpvjia,kucun,dazhe,shopxpse_id,shopxpbe_id,upfilepic,p1,p2,p3,p4,bh) ";
 				    // Quotes are doubled for SQL literals, but in the description they become
 				    // double quotes. kucun is fixed at 100 and p1 to p4 all copy zhuang.

@@ -45,6 +45,14 @@ namespace Mitevia.Tests
 
         public static string ImportProducts() { return new ShopProductSync().ImportProducts().ToString(); }
 
+        public static string ImportProductsIn(string culture)
+        {
+            var before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+            try { return ImportProducts(); }
+            finally { Thread.CurrentThread.CurrentCulture = before; }
+        }
+
         public static string ApplyDiscount() { return new ShopProductSync().ApplyDiscount().ToString(); }
 
         public static string Licence(string file)
@@ -237,15 +245,15 @@ namespace Mitevia.Tests
         }
 
         [Fact]
-        public void ImportWithAZeroMarketPriceImportsNothing()
+        public void ImportWithAZeroMarketPriceOrACommaCultureImportsEveryRow()
         {
             string good = "spg" + Guid.NewGuid().ToString("N").Substring(0, 8), bad = "spz" + good;
             AddContent(good, 50);
             AddContent(bad, 0);
             try
             {
-                Assert.Equal("False", InSite.Call(site, "ImportProducts"));
-                Assert.Equal("0", site.Scalar("select count(*) from shopxp_product where shopxpptname in ('" + good + "','" + bad + "')"));
+                Assert.Equal("True", InSite.Call(site, "ImportProductsIn", "de-DE"));
+                Assert.Equal("9.0|10.0", site.Scalar("select group_concat(dazhe,'|') from (select dazhe from shopxp_product where shopxpptname in ('" + good + "','" + bad + "') order by dazhe)"));
             }
             finally { site.Exec("delete from content where shopxpptname in ('" + good + "','" + bad + "')"); }
         }

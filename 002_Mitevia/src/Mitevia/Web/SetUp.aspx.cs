@@ -166,7 +166,7 @@ namespace mitevia.web
                         XmlElement xe = xn as XmlElement;
                         if (xe != null)
                         {
-                            if (xe.Attributes["key"].InnerText.ToLower() == key.ToLower())
+                            if (xe.GetAttribute("key").ToLower() == key.ToLower())
                             {
                                 flag = true;
                             }
@@ -199,7 +199,7 @@ namespace mitevia.web
                         XmlElement xe = xn as XmlElement;
                         if (xe != null)
                         {
-                            if (xe.Attributes["name"].InnerText.ToLower() == name.ToLower())
+                            if (xe.GetAttribute("name").ToLower() == name.ToLower())
                             {
                                 flag = true; //为true则原有相应节点
                             }

@@ -163,13 +163,11 @@ CREATE TABLE shouquan (
 
 -- IP of each order. Data_IpRecords.cs (Add_IpRecords, Get_IP; Get_IpRecords has no caller),
 -- admin/FeedBack.aspx.cs. Iid = info.id.
--- bid is only named by Get_IpRecords' join; no code writes it.
 CREATE TABLE db_ip (
     ID       INTEGER PRIMARY KEY AUTOINCREMENT,
     Iid      INTEGER      NOT NULL DEFAULT 0,
     Ip       VARCHAR(50)  NOT NULL DEFAULT '',
-    AddTime  VARCHAR(50)  NOT NULL DEFAULT '',         -- DateTime.Now.ToString(), kept as written
-    bid      INTEGER      DEFAULT 0
+    AddTime  VARCHAR(50)  NOT NULL DEFAULT ''          -- DateTime.Now.ToString(), kept as written
 );
 
 -- Source products for ShopProductSync.ImportProducts (006_DataAccess/src/ShopProductSync.cs).

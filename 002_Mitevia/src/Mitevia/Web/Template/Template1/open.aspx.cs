@@ -44,7 +44,9 @@ namespace mitevia.web.Template.Template1
 			
 			#region   显示内容详情
 			OleDbDataReader dr=null;
-			dr=new Buss_FormType().GetOneFormType(Convert.ToInt32(Request["bid"].ToString()));
+			int bid;
+			int.TryParse(Request["bid"].ToString(), out bid);
+			dr=new Buss_FormType().GetOneFormType(bid);
 			if(dr.Read())
 			{
                 title = dr["title"].ToString();
