@@ -41,23 +41,6 @@ namespace Mitevia.Tests
             return d;
         }
 
-        HttpResponseMessage PostLogin(Client c, string user, string pass, string code)
-        {
-            return c.PostBack("admin/login.aspx", c.GetText("admin/login.aspx"),
-                Fields("txtUserName", user, "txtPassWord", pass, "txtCode", code, "ImageButton1.x", "3", "ImageButton1.y", "3"));
-        }
-
-        /// <summary>Logs in through the login page, reading the captcha NumCode.aspx put in this client's session.</summary>
-        HttpResponseMessage LogIn(Client c, string user, string pass)
-        {
-            for (int i = 0; ; i++)
-            {
-                string code = Captcha.Read(c.Get("admin/NumCode.aspx").Content.ReadAsByteArrayAsync().Result);
-                var r = PostLogin(c, user, pass, code);
-                if (i == 2 || !Text(r).Contains(WrongCode)) return r;
-            }
-        }
-
         [Fact]
         public void CaptchaIsAnImageAndAWrongCodeIsRefused()
         {
@@ -66,9 +49,11 @@ namespace Mitevia.Tests
             Assert.Equal("image/jpeg", img.Content.Headers.ContentType.MediaType.ToLowerInvariant());
             using (var bmp = new Bitmap(new MemoryStream(img.Content.ReadAsByteArrayAsync().Result)))
                 Assert.Equal(46, bmp.Width);
-            var r = PostLogin(c, "admin", "admin", "####");
+            var r = c.PostLogin("admin", "admin", "####");
             Assert.Contains(WrongCode, Text(r));
             Assert.False(r.Headers.Contains("Set-Cookie") && r.Headers.GetValues("Set-Cookie").Any(v => v.StartsWith("userInfo")));
+            // without a code in the session (no image loaded, or the session ended) the code is wrong
+            Assert.Contains(WrongCode, Text(site.NewClient().PostLogin("admin", "admin", "ABCD")));
         }
 
         [Fact]
@@ -76,8 +61,16 @@ namespace Mitevia.Tests
         {
             string user = NewUser("pw1", "0,6");
             var c = site.NewClient();
-            Assert.Contains("用户名或密码错误.", Text(LogIn(c, user, "nope")));
-            var r = LogIn(c, user, "pw1");
+            // a wrong password is refused, and the code read for it is good for that one try only
+            string code = null;
+            for (int i = 0; i < 3 && code == null; i++)
+            {
+                string read = Captcha.Read(c.Get("admin/NumCode.aspx").Content.ReadAsByteArrayAsync().Result);
+                if (Text(c.PostLogin(user, "nope", read)).Contains("用户名或密码错误.")) code = read;
+            }
+            Assert.NotNull(code);
+            Assert.Contains(WrongCode, Text(c.PostLogin(user, "pw1", code)));
+            var r = c.LogIn(user, "pw1");
             Assert.Equal(HttpStatusCode.Found, r.StatusCode);
             Assert.EndsWith("/admin/index.aspx", r.Headers.Location.ToString());
             string cookie = r.Headers.GetValues("Set-Cookie").Single(v => v.StartsWith("userInfo="));
@@ -97,7 +90,7 @@ namespace Mitevia.Tests
         public void FrameMenuExpiredLoginAndMissingRight()
         {
             var c = site.NewClient();
-            c.LogInAs("admin", "0,1,2,3,4,5,6,7,8,9");
+            c.LogIn("admin", "admin");
             string frame = c.GetText("admin/index.aspx");
             Assert.Contains("src=\"top.aspx\"", frame);
             Assert.Contains("src=\"left.aspx\"", frame);
@@ -105,22 +98,36 @@ namespace Mitevia.Tests
             foreach (string page in new[] { "FormType.aspx", "Template.aspx", "Config.aspx", "admin.aspx", "ChangePassWord.aspx", "index.aspx?action=exit" })
                 Assert.Contains("href=\"" + page + "\"", menu);
             Assert.DoesNotContain("页面已过期", menu);
+            // a page that fails shows the message as text and leaves the stack trace to the error log
+            string error = c.GetText("admin/FeedBack.aspx?bid=<b>1</b>");
+            Assert.Contains("Page Error", error);
+            Assert.DoesNotContain("<b>1</b>", error);
+            Assert.DoesNotContain("Stack Trace", error);
+            Assert.Contains("FeedBack.aspx?bid=<b>1</b> System.", File.ReadAllText(site.WebPath("error.txt")));
 
-            Assert.Contains("页面已过期，请重新登录。');top.location.href='login.aspx'", site.NewClient().GetText("admin/left.aspx"));
+            string expired = site.NewClient().GetText("admin/left.aspx");
+            Assert.Contains("页面已过期，请重新登录。');top.location.href='login.aspx'", expired);
+            Assert.DoesNotContain("FormType.aspx", expired);
 
             var limited = site.NewClient();
-            limited.LogInAs("admin", "0,6");
+            limited.LogIn(NewUser("pw6", "0,6"), "pw6");
             var r = limited.Get("admin/admin.aspx");
             Assert.Equal(HttpStatusCode.Found, r.StatusCode);
             Assert.EndsWith("VisitError.aspx", r.Headers.Location.ToString());
+            Assert.EndsWith("VisitError.aspx", limited.Get("admin/add_FormList.aspx?id=1&fid=1&FieldName=&typeName=a").Headers.Location.ToString());
             Assert.Contains("没有访问此页面的权限", limited.GetText("admin/VisitError.aspx"));
+
+            // Rights come from the logged-in user, not from a VisitList written into the cookie.
+            var forged = site.NewClient();
+            forged.Cookies.Add(forged.Url("/"), new Cookie("userInfo", "master_cookies=12345678&username=admin&VisitList=9"));
+            Assert.EndsWith("VisitError.aspx", forged.Get("admin/admin.aspx").Headers.Location.ToString());
         }
 
         [Fact]
         public void LogoutClearsTheCookieAndGoesToTheFrontPage()
         {
             var c = site.NewClient();
-            c.LogInAs("admin", "0");
+            c.LogIn("admin", "admin");
             var r = c.Get("admin/index.aspx?action=exit");
             Assert.Contains("location.href='../index.aspx'", Text(r));
             Assert.Contains(r.Headers.GetValues("Set-Cookie"), v => v.StartsWith("userInfo=;") && v.Contains("expires="));
@@ -129,7 +136,7 @@ namespace Mitevia.Tests
             try
             {
                 File.WriteAllText(file, saved.Replace("<WebIsHTML>0<", "<WebIsHTML>1<"));
-                c.LogInAs("admin", "0");
+                c.LogIn("admin", "admin");
                 Assert.Contains("location.href='../index.html'", c.GetText("admin/index.aspx?action=exit"));
                 // index.html is rewritten to index.aspx: the same answer (first category, or Error.aspx when there is none)
                 var direct = c.Get("index.aspx");
@@ -145,7 +152,7 @@ namespace Mitevia.Tests
         {
             string user = NewUser("old1", "6");
             var c = site.NewClient();
-            Assert.Equal(HttpStatusCode.Found, LogIn(c, user, "old1").StatusCode);
+            Assert.Equal(HttpStatusCode.Found, c.LogIn(user, "old1").StatusCode);
             string page = c.GetText("admin/ChangePassWord.aspx");
             Assert.Contains(">" + user + "</span>", page);
             Func<string, string, string, string> post = (old, n1, n2) => Text(c.PostBack("admin/ChangePassWord.aspx", page,
@@ -153,7 +160,7 @@ namespace Mitevia.Tests
             Assert.Contains("alert('旧密码输入错误.')", post("bad", "new1", "new1"));
             Assert.Contains("alert('两次输入的密码不同.')", post("old1", "new1", "new2"));
             Assert.Contains("alert('修改成功.')", post("old1", "new1", "new1"));
-            Assert.Equal(HttpStatusCode.Found, LogIn(site.NewClient(), user, "new1").StatusCode);
+            Assert.Equal(HttpStatusCode.Found, site.NewClient().LogIn(user, "new1").StatusCode);
         }
 
         static string RowCommand(string list, string user, string command)
@@ -167,7 +174,7 @@ namespace Mitevia.Tests
         public void AdministratorsAddListEditDelete()
         {
             var c = site.NewClient();
-            c.LogInAs("admin", "0,1,2,3,4,5,6,7,8,9");
+            c.LogIn("admin", "admin");
             string name = "a" + Guid.NewGuid().ToString("N").Substring(0, 10);
             string add = c.GetText("admin/add_admin.aspx");
             Func<string, string, string, string[], string> save = (page, p1, p2, rights) =>
@@ -176,6 +183,8 @@ namespace Mitevia.Tests
                 foreach (string v in rights) f["CBList_Visit$" + v] = v;
                 string html = c.GetText(page);
                 f["HF_Pwd"] = Regex.Match(html, "name=\"HF_Pwd\" value=\"([^\"]*)\"").Groups[1].Value; // id comes before name here
+                if (p1 == null) // the password as the edit form shows it, left unchanged
+                    f["txtPassWord"] = f["txtSubPass"] = Regex.Match(html, "name=\"txtPassWord\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
                 return Text(c.PostBack(page, html, f));
             };
             Assert.Contains("alert('用户名或者密码错误！')", save("admin/add_admin.aspx", "", "", new string[0]));
@@ -191,7 +200,8 @@ namespace Mitevia.Tests
             string form = c.GetText("admin/add_admin.aspx?id=" + id);
             Assert.Contains("value=\"" + name + "\"", form);
             Assert.Contains("checked=\"checked\" value=\"6\"", form);
-            Assert.Contains("alert('修改成功.')", save("admin/add_admin.aspx?id=" + id, Md5("p1"), Md5("p1"), new[] { "9" }));
+            Assert.DoesNotContain(Md5("p1"), form);
+            Assert.Contains("alert('修改成功.')", save("admin/add_admin.aspx?id=" + id, null, null, new[] { "9" }));
             Assert.Equal(Md5("p1") + "|9", site.Scalar("select pass||'|'||Visits from admin where id=" + id));
 
             list = c.GetText("admin/admin.aspx");
@@ -205,61 +215,12 @@ namespace Mitevia.Tests
             string user = NewUser("me", "9");
             string id = site.Scalar("select id from admin where admin='" + user + "'");
             var c = site.NewClient();
-            c.LogInAs(user, "9");
+            c.LogIn(user, "me");
             string page = "admin/add_admin.aspx?id=" + id;
             var r = c.PostBack(page, c.GetText(page), Fields("txtUserName", user, "txtPassWord", "me2", "txtSubPass", "me2", "CBList_Visit$9", "9", "Button1", "保存"));
             Assert.Contains("top.window.location.href='Login.aspx'", Text(r));
             Assert.Contains(r.Headers.GetValues("Set-Cookie"), v => v.StartsWith("userInfo=;"));
             Assert.Equal("True", InSite.Call(site, "CheckUser", user, "me2"));
-        }
-    }
-
-    /// <summary>Reads NumCode.aspx's image by drawing candidate texts as NumCode draws them and keeping the closest.</summary>
-    static class Captcha
-    {
-        const string Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUWXYZ";
-
-        static Bitmap Draw(string s)
-        {
-            var b = new Bitmap(46, 20);
-            using (var g = Graphics.FromImage(b))
-            using (var f = new Font("Arial", 9, FontStyle.Bold))
-            {
-                g.Clear(Color.White);
-                g.DrawString(s, f, Brushes.Black, 6, 3);
-            }
-            return b;
-        }
-
-        // Squared difference, over the whole image or only up to the candidate's last inked column.
-        static long Diff(Bitmap img, Bitmap cand, bool whole)
-        {
-            int right = 0;
-            for (int x = 0; x < cand.Width; x++)
-                for (int y = 0; y < cand.Height; y++)
-                    if (cand.GetPixel(x, y).G < 128) right = x;
-            long d = 0;
-            for (int x = 0; x <= (whole ? img.Width - 1 : right); x++)
-                for (int y = 0; y < img.Height; y++) { int v = img.GetPixel(x, y).G - cand.GetPixel(x, y).G; d += v * v; }
-            return d;
-        }
-
-        public static string Read(byte[] jpeg)
-        {
-            using (var img = new Bitmap(new MemoryStream(jpeg)))
-            {
-                var beam = new List<string> { "" };
-                for (int i = 0; i < 4; i++)
-                {
-                    var next = new List<Tuple<long, string>>();
-                    foreach (string s in beam)
-                        foreach (char ch in Chars)
-                            using (var cand = Draw(s + ch)) next.Add(Tuple.Create(Diff(img, cand, i == 3), s + ch));
-                    next.Sort();
-                    beam = next.Take(12).Select(t => t.Item2).ToList();
-                }
-                return beam[0];
-            }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Web;
 using Xunit;
 
 namespace Mitevia.Tests
@@ -18,7 +19,7 @@ namespace Mitevia.Tests
         {
             this.site = site;
             c = site.NewClient();
-            c.LogInAs("admin", "0,1,2,3,4,5,6,7,8,9");
+            c.LogIn("admin", "admin");
         }
 
         string Post(string path, Dictionary<string, string> fields)
@@ -203,6 +204,14 @@ namespace Mitevia.Tests
                 else
                     Assert.Contains("alert('添加成功.')", html);
             }
+            // a category name with markup and a quote is shown as text and goes on in the scripts' addresses encoded
+            string odd = "<b>x'y</b>", oddPath = "form.aspx?id=" + bid + "&name=" + Uri.EscapeDataString(odd);
+            Assert.Contains("&lt;b&gt;x&#39;y&lt;/b&gt;", c.GetText("admin/" + oddPath));
+            Func<string, string> addOdd = type => Post(oddPath, new Dictionary<string, string> {
+                { "txtLabel", "G_" + type }, { "ddlType", type }, { "ddlRequired", "0" }, { "btnSub", "添加字段" } });
+            Assert.Contains("&name=" + HttpUtility.UrlEncode(odd) + "'", addOdd("t"));
+            Assert.Contains("&typeName=" + HttpUtility.UrlEncode(odd) + "'", addOdd("r"));
+            site.Exec("delete from Definitons where bid=" + bid + " and Label like 'G_%'");
             Assert.Equal("t|1|4|33|20|1|2,m|1|4|33|20|1|2,shortTime|1|4|33|20|4|2,r|1|0|0|0|0|0,c|1|0|0|0|0|0,l|1|0|0|0|0|0",
                 site.Scalar("select group_concat(Type||'|'||Required||'|'||height||'|'||width||'|'||tmaxlength||'|'||gaoji||'|'||kq) from (select * from Definitons where bid=" + bid + " order by id)"));
 

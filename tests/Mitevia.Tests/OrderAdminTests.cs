@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Web;
 using Bussiness;
 using Xunit;
 using static Mitevia.Tests.Check;
@@ -21,6 +22,13 @@ namespace Mitevia.Tests
             new Buss_IpRecords().Add_IpRecords(id.ToString(), ip);
             new Buss_Records().AddRecords(new ArrayList(records.Split('|')), id.ToString(), num);
             return id.ToString();
+        }
+
+        /// <summary>"Ip|category name" of each IP record of a category, from Get_IpRecords.</summary>
+        public static string IpRecords(string bid)
+        {
+            var rows = new Buss_IpRecords().Get_IpRecords("ip").Select("bid=" + bid);
+            return string.Join(",", rows.Select(r => r["Ip"] + "|" + r["name"]).OrderBy(s => s));
         }
     }
 
@@ -59,7 +67,7 @@ namespace Mitevia.Tests
         Client Admin()
         {
             var c = site.NewClient();
-            c.LogInAs("admin", "0,1,2,3,4,5,6,7,8,9");
+            c.LogIn("admin", "admin");
             return c;
         }
 
@@ -123,6 +131,11 @@ namespace Mitevia.Tests
 
             string week = Text(Follow(c, Post(c, path, page, "time", "rbtnTime", "ddlTime", "week", "Button1", "查询")));
             Assert.Equal(new[] { "recent" }, Cells(week, "[a-z]+"));
+
+            // a begin date that is no date sets no lower bound instead of failing
+            string typo = Text(Follow(c, Post(c, path, page, "time", "rbtnSelect", "txtBegin", "2001-13-45", "txtEnd", "2001-03-07", "Button1", "查询")));
+            Assert.DoesNotContain("Page Error", typo);
+            Assert.Equal(new[] { "before", "first", "last" }, Cells(typo, "[a-z]+"));
         }
 
         [Fact]
@@ -131,8 +144,10 @@ namespace Mitevia.Tests
             string bid = NewCategory();
             Order(bid, "alice");
             string bob = Order(bid, "bob");
+            Order(bid, "<i>eve</i>");
             var c = Admin();
             string path = "admin/FeedBack.aspx?bid=" + bid, page = c.GetText(path);
+            Assert.Contains("<td>&lt;i&gt;eve&lt;/i&gt;</td>", page);
 
             string chosen = Text(Post(c, path, page, "__EVENTTARGET", "DDL_FormList", "DDL_FormList", "Name"));
             var found = Follow(c, Post(c, path, chosen, "DDL_FormList", "Name", "TB_KeyWord", "alice", "Bt_Search", "搜索"));
@@ -140,6 +155,7 @@ namespace Mitevia.Tests
 
             string byNumber = Text(Post(c, path, page, "DDL_FormList", "订单号", "TB_KeyWord", bob, "Bt_Search", "搜索"));
             Assert.Equal(new[] { "bob" }, Cells(byNumber, "alice|bob"));
+            Assert.Empty(Cells(Text(Post(c, path, page, "DDL_FormList", "订单号", "TB_KeyWord", "000", "Bt_Search", "搜索")), "alice|bob"));
         }
 
         [Fact]
@@ -171,6 +187,8 @@ namespace Mitevia.Tests
             Order(bid, "x");
             Order(bid, "y");
             string[] ips = site.Scalar("select group_concat(Ip) from db_ip where Iid in (select id from info where bid=" + bid + ")").Split(',');
+            string name = site.Scalar("select name from bd_stype where id=" + bid);
+            Assert.Equal(string.Join(",", ips.Select(ip => ip + "|" + name).OrderBy(s => s)), InSite.Call(site, "IpRecords", bid));
             var c = Admin();
             string path = "admin/FeedBack.aspx?bid=" + bid, page = c.GetText(path);
             Func<string, int> shown = html => ips.Count(ip => html.Contains(">" + ip + "<"));
@@ -180,10 +198,10 @@ namespace Mitevia.Tests
             string one = Text(Post(c, path, page, "__EVENTTARGET", link));
             Assert.Equal(1, shown(one));
 
-            // "IP" in the header shows every order's IP, and the next click hides them.
-            int first = shown(Text(Post(c, path, page, "__EVENTTARGET", "GridView1$ctl01$lbtIP")));
-            int second = shown(Text(Post(c, path, page, "__EVENTTARGET", "GridView1$ctl01$lbtIP")));
-            Assert.Equal(new[] { 0, 2 }, new[] { first, second }.OrderBy(n => n));
+            // "IP" in the header shows every order's IP, and the next click on that page hides them.
+            string all = Text(Post(c, path, page, "__EVENTTARGET", "GridView1$ctl01$lbtIP"));
+            Assert.Equal(2, shown(all));
+            Assert.Equal(0, shown(Text(Post(c, path, all, "__EVENTTARGET", "GridView1$ctl01$lbtIP"))));
         }
 
         [Fact]
@@ -212,14 +230,16 @@ namespace Mitevia.Tests
             string bid = NewCategory();
             string file = "order" + Guid.NewGuid().ToString("N") + ".txt";
             File.WriteAllText(site.WebPath("Upload/" + file), "x");
-            string num = Order(bid, "u", "", file);
+            string num = "u'" + Guid.NewGuid().ToString("N").Substring(0, 6); // a quote, which the script after the delete must not take raw
+            InSite.Call(site, "AddOrder", bid, num, file, "", "10.7.0.9", "u,Name,1");
             var c = Admin();
-            string path = "admin/FeedBack_Record.aspx?name=" + num + "&bid=" + bid, page = c.GetText(path);
+            string path = "admin/FeedBack_Record.aspx?name=" + Uri.EscapeDataString(num) + "&bid=" + bid, page = c.GetText(path);
             Assert.Equal(HttpStatusCode.OK, c.Get(Regex.Match(page, "id=\"HyperLink1\" href=\"\\.\\./([^\"]+)\"").Groups[1].Value).StatusCode);
 
-            Assert.Contains("删除成功", Text(Post(c, path, page, "Button1", "删除文件")));
+            string deleted = Text(Post(c, path, page, "Button1", "删除文件"));
+            Assert.Contains("删除成功。');location.href='FeedBack_Record.aspx?bid=" + bid + "&name=" + HttpUtility.UrlEncode(num) + "'", deleted);
             Assert.False(File.Exists(site.WebPath("Upload/" + file)));
-            Assert.Equal("", site.Scalar("select upload from info where name='" + num + "'"));
+            Assert.Equal("", site.Scalar("select upload from info where name='" + num.Replace("'", "''") + "'"));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -180,13 +182,29 @@ namespace Mitevia.Tests
             return d;
         }
 
-        /// <summary>Sends the cookie a successful login makes (the captcha can't be read by a test). Its
-        /// VisitList holds raw commas, as the login writes it: Mono's HttpCookie does not decode %2C, and a
-        /// CookieContainer refuses commas, so it goes as a header of its own beside the container's cookies.</summary>
-        public void LogInAs(string user, string visitList)
+        public HttpResponseMessage PostLogin(string user, string pass, string code)
         {
-            Http.DefaultRequestHeaders.Remove("Cookie");
-            Http.DefaultRequestHeaders.Add("Cookie", "userInfo=master_cookies=12345678&username=" + user + "&VisitList=" + visitList);
+            return PostBack("admin/login.aspx", GetText("admin/login.aspx"), new Dictionary<string, string> {
+                { "txtUserName", user }, { "txtPassWord", pass }, { "txtCode", code }, { "ImageButton1.x", "3" }, { "ImageButton1.y", "3" } });
+        }
+
+        /// <summary>Logs in through the login page, reading the captcha NumCode.aspx put in this client's session.</summary>
+        public HttpResponseMessage LogIn(string user, string pass)
+        {
+            for (int i = 0; ; i++)
+            {
+                var r = PostLogin(user, pass, Captcha.Read(Get("admin/NumCode.aspx").Content.ReadAsByteArrayAsync().Result));
+                // The login cookie's VisitList holds raw commas, which a CookieContainer refuses (a
+                // browser keeps them): it goes on as a header of its own beside the container's cookies.
+                IEnumerable<string> set;
+                string cookie = r.Headers.TryGetValues("Set-Cookie", out set) ? set.FirstOrDefault(v => v.StartsWith("userInfo=")) : null;
+                if (cookie != null)
+                {
+                    Http.DefaultRequestHeaders.Remove("Cookie");
+                    Http.DefaultRequestHeaders.Add("Cookie", cookie.Split(';')[0]);
+                }
+                if (i == 2 || !Check.Text(r).Contains("请输入正确的验证码..")) return r;
+            }
         }
     }
 }
@@ -220,5 +238,57 @@ namespace Mitevia.Tests
         }
 
         public override object InitializeLifetimeService() { return null; }
+    }
+}
+
+namespace Mitevia.Tests
+{
+    /// <summary>Reads NumCode.aspx's image by drawing candidate texts as NumCode draws them and keeping the closest.</summary>
+    static class Captcha
+    {
+        const string Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUWXYZ";
+
+        static Bitmap Draw(string s)
+        {
+            var b = new Bitmap(46, 20);
+            using (var g = Graphics.FromImage(b))
+            using (var f = new Font("Arial", 9, FontStyle.Bold))
+            {
+                g.Clear(Color.White);
+                g.DrawString(s, f, Brushes.Black, 6, 3);
+            }
+            return b;
+        }
+
+        // Squared difference, over the whole image or only up to the candidate's last inked column.
+        static long Diff(Bitmap img, Bitmap cand, bool whole)
+        {
+            int right = 0;
+            for (int x = 0; x < cand.Width; x++)
+                for (int y = 0; y < cand.Height; y++)
+                    if (cand.GetPixel(x, y).G < 128) right = x;
+            long d = 0;
+            for (int x = 0; x <= (whole ? img.Width - 1 : right); x++)
+                for (int y = 0; y < img.Height; y++) { int v = img.GetPixel(x, y).G - cand.GetPixel(x, y).G; d += v * v; }
+            return d;
+        }
+
+        public static string Read(byte[] jpeg)
+        {
+            using (var img = new Bitmap(new MemoryStream(jpeg)))
+            {
+                var beam = new List<string> { "" };
+                for (int i = 0; i < 4; i++)
+                {
+                    var next = new List<Tuple<long, string>>();
+                    foreach (string s in beam)
+                        foreach (char ch in Chars)
+                            using (var cand = Draw(s + ch)) next.Add(Tuple.Create(Diff(img, cand, i == 3), s + ch));
+                    next.Sort();
+                    beam = next.Take(12).Select(t => t.Item2).ToList();
+                }
+                return beam[0];
+            }
+        }
     }
 }

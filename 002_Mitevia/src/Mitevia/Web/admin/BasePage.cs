@@ -17,15 +17,17 @@ namespace Mitevia.Web.admin
             if (Request.Cookies["userInfo"] == null || Request.Cookies["userInfo"]["username"] == null || Request.Cookies["userInfo"]["master_cookies"] == null)
             {
                 Response.Write("<script>alert('页面已过期，请重新登录。');top.location.href='login.aspx';</script>");
+                Response.End();
             }
 
         }
 
         protected bool IsVisitCurrentPage(string CurrentPageID)//当前页权限
         {
-            if (Request.Cookies["userInfo"] != null)
+            if (Request.Cookies["userInfo"] != null && Session["userName"] != null)
             {
-                string strList = Request.Cookies["userInfo"]["VisitList"].ToString();
+                //权限取自登录时记下的用户，不取 cookie 中可被改写的 VisitList
+                string strList = new Bussiness.Buss_User().GetVisitList(Session["userName"].ToString());
 
                 string[] VisitListArray = strList.Split(',');//设置页面权限
                 ArrayList VisitListArrayList = new ArrayList();
@@ -62,10 +64,10 @@ namespace Mitevia.Web.admin
         	ErrorString  = "<link rel=\"stylesheet\" href=\"/Everest/Styles/Everest.CSS\">";
         	ErrorString += "<h1>Page Error</h1><hr/>";
         	ErrorString += "An unexpected error has occurred on this page. The system administrators have been notified. Please feel free to contact us with the information surrounding this error.";
-        	ErrorString += "<br/>The error occurred in: " + Request.Url.ToString();
-        	ErrorString += "<br/>Error Message: <font class=\"ErrorMessage\">" + exc.Message.ToString() + "</font>";
+        	ErrorString += "<br/>The error occurred in: " + Server.HtmlEncode(Request.Url.ToString());
+        	ErrorString += "<br/>Error Message: <font class=\"ErrorMessage\">" + Server.HtmlEncode(exc.Message.ToString()) + "</font>";
         	ErrorString += "<hr/>";
-        	ErrorString += "<b>Stack Trace:</b><br/>" + exc.ToString();
+        	new SystemFrameWorks.ApplicationLog().WriteError(Request.Url.ToString() + " " + exc.ToString());
 
         	Response.Write(ErrorString);
         	Server.ClearError();

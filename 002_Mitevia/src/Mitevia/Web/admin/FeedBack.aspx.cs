@@ -32,7 +32,7 @@ namespace mitevia.web.admin
         protected DropDownList ddlTime;
         protected Button Button1;
 
-        private static bool flag = false;
+        private bool flag { get { return ViewState["flag"] != null && (bool)ViewState["flag"]; } set { ViewState["flag"] = value; } }
         private int count;
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -49,8 +49,11 @@ namespace mitevia.web.admin
             {
                 if (Request.QueryString["btime"] != null && Request.QueryString["etime"] != null)
                 {
-                    txtBegin.Text = DateTime.Parse(Request.QueryString["btime"]).ToString("yyyy-MM-dd");
-                    txtEnd.Text = DateTime.Parse(Request.QueryString["etime"]).ToString("yyyy-MM-dd");
+                    DateTime beginTime, endTime;
+                    DateTime.TryParse(Request.QueryString["btime"], out beginTime);
+                    DateTime.TryParse(Request.QueryString["etime"], out endTime);
+                    txtBegin.Text = beginTime.ToString("yyyy-MM-dd");
+                    txtEnd.Text = endTime.ToString("yyyy-MM-dd");
                 }
                 else
                 {
@@ -208,7 +211,7 @@ namespace mitevia.web.admin
                 }
                 else
                 {
-                    e.Row.Cells[1].Text = str;
+                    e.Row.Cells[1].Text = Server.HtmlEncode(str);
                 }
 
                 #region IP
@@ -310,9 +313,9 @@ namespace mitevia.web.admin
                     url = "feedback.aspx?bId=" + Request.Params["bId"].ToString();
                     if (Request.Params["recName"] != null)
                     {
-                        url = url + "&recName=" + Request.Params["recName"].ToString();
+                        url = url + "&recName=" + Server.UrlEncode(Request.Params["recName"].ToString());
                     }
-                    url = url + "&KeyName=" + Server.UrlEncode(text) + "&KeyNameType=" + DDL_FormList.SelectedValue.ToString();
+                    url = url + "&KeyName=" + Server.UrlEncode(text) + "&KeyNameType=" + Server.UrlEncode(DDL_FormList.SelectedValue.ToString());
                     Response.Redirect(url);
                 }
                 else
@@ -328,11 +331,8 @@ namespace mitevia.web.admin
                         AspInfoList.Visible = false;
                         int bid = int.Parse(Request.QueryString["bid"]);
                         DataTable ds = form.getInfo(name, bid);
-                        if (ds.Rows.Count > 0)
-                        {
-                            GridView1.DataSource = ds;
-                            GridView1.DataBind();
-                        }
+                        GridView1.DataSource = ds;
+                        GridView1.DataBind();
                     }
 
                 }

@@ -38,8 +38,7 @@ namespace mitevia.web.admin
                 new Bussiness.Buss_Records().UpdateIsRead(ViewState["name"].ToString());
                 Bussiness.Buss_Records db_rr = new Bussiness.Buss_Records();
                 System.Data.OleDb.OleDbDataReader dr_order = db_rr.GetOneInfo(Request.QueryString["name"]);
-                dr_order.Read();
-                int paystyle = dr_order.GetInt32(8);
+                int paystyle = dr_order.Read() ? dr_order.GetInt32(8) : 0;
                 if (paystyle == 1)
                 {
                     lblzhuangtai.Text = "支付方式";
@@ -121,7 +120,7 @@ namespace mitevia.web.admin
             if (System.IO.File.Exists(HttpContext.Current.Server.MapPath(ViewState["url"].ToString())))
                 System.IO.File.Delete(HttpContext.Current.Server.MapPath(ViewState["url"].ToString()));
             new Bussiness.Buss_Records().UpdateUpload(ViewState["name"].ToString());
-            Response.Write("<script>alert('删除成功。');location.href='FeedBack_Record.aspx?bid=" + ViewState["bid"].ToString() + "&name="+ViewState["name"].ToString()+"'</script>");
+            Response.Write("<script>alert('删除成功。');location.href='FeedBack_Record.aspx?bid=" + Server.UrlEncode(ViewState["bid"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
         }
     }
 }

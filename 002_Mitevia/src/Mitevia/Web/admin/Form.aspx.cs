@@ -28,8 +28,8 @@ namespace mitevia.web.admin
                 if (Request["id"] != null)
                 {
                     ViewState["id"] = Request.Params["id"].ToString();
-                    ViewState["name"] = Request.Params["name"].ToString();
-                    Label1.Text = ViewState["name"].ToString();
+                    ViewState["name"] = Convert.ToString(Request.Params["name"]);
+                    Label1.Text = Server.HtmlEncode(ViewState["name"].ToString());
                     DataBin();
                 }
             }
@@ -94,11 +94,11 @@ namespace mitevia.web.admin
                 
                 if (isadd == "添加成功.")
                 {
-                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + ViewState["id"].ToString() + "&name=" + ViewState["name"].ToString()+ "'</script>");
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
                 else
                 {
-                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + ViewState["id"].ToString() + "&name=" + ViewState["name"].ToString() + "'</script>");
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
             }
             else if (type == "r" || type == "c" || type == "l")
@@ -107,7 +107,7 @@ namespace mitevia.web.admin
                 if (isadd == "添加成功.")
                 {
                     int ExtendID = new Buss_Form().GetNewInfoMaxID(label,np);
-                    Response.Write("<script>location.href='add_formList.aspx?id=" + ExtendID + "&fid="+ViewState["id"].ToString()+"&FieldName=" +fieldName+ "&typeName=" + ViewState["name"].ToString() + "'</script>");
+                    Response.Write("<script>location.href='add_formList.aspx?id=" + ExtendID + "&fid=" + Server.UrlEncode(ViewState["id"].ToString()) + "&FieldName=" + Server.UrlEncode(fieldName) + "&typeName=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
                 else
                 {

@@ -95,6 +95,10 @@ namespace Mitevia.Web.admin
             Response.BinaryWrite(ms.ToArray());
             g.Dispose();
             image.Dispose();
+            f.Dispose();
+            b.Dispose();
+            linePen.Dispose();
+            ms.Dispose();
         }
     }
 }

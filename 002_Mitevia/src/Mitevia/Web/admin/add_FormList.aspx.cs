@@ -24,6 +24,11 @@ namespace mitevia.web.admin
         #region 创建表单
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!IsVisitCurrentPage("4"))
+            {
+                Response.Redirect("VisitError.aspx");
+                Response.End();
+            }
             if (!IsPostBack)
             {
 

@@ -59,10 +59,13 @@ namespace Mitevia.Web.admin
             if (dr.Read())
             {
                 this.txtUserName.Text = dr["admin"].ToString();
-                this.txtPassWord.Attributes.Add("value", dr["pass"].ToString());
-                this.txtSubPass.Attributes.Add("value", dr["pass"].ToString());
+                this.ViewState["name"] = dr["admin"].ToString();
+                //页面上只放一个随机占位值，不放保存的密码；保存时占位值未改即沿用原密码
+                string mask = Guid.NewGuid().ToString("N");
+                this.txtPassWord.Attributes.Add("value", mask);
+                this.txtSubPass.Attributes.Add("value", mask);
 
-                this.HF_Pwd.Value = dr["pass"].ToString();
+                this.HF_Pwd.Value = mask;
                 visitlist = dr["Visits"].ToString();
             }
             dr.Close();
@@ -133,10 +136,16 @@ namespace Mitevia.Web.admin
                     {
                         ischange = true;
                     }
+                    else
+                    {
+                        OleDbDataReader dr = new Buss_User().GetOneUser(this.ViewState["id"].ToString());
+                        passWord2 = dr.Read() ? dr["pass"].ToString() : passWord2;
+                        dr.Close();
+                    }
                     new Buss_User().UpdateUser(ref strsql, this.ViewState["id"].ToString(), userName, passWord2, VisitList, ischange);
                     //如果当前用户正好是被修改的用户，清除cookie
                     HttpCookie cook = Request.Cookies["userInfo"];
-                    if (userName == cook["username"].ToString())
+                    if (Convert.ToString(this.ViewState["name"]) == cook["username"].ToString())
                     {
                         Response.Cookies["userInfo"].Expires = DateTime.Now.AddDays(-1);
                         Response.Write("<script>top.window.location.href='Login.aspx'</script>");

@@ -35,7 +35,10 @@ namespace Mitevia.Web.admin
         {
             string userName = this.txtUserName.Text.Trim();
             string psw = this.txtPassWord.Text.Trim();
-            if (Session["CheckCode"].ToString() != txtCode.Text.Trim().ToUpper())
+            //验证码只能用一次
+            object checkCode = Session["CheckCode"];
+            Session.Remove("CheckCode");
+            if (checkCode == null || checkCode.ToString() != txtCode.Text.Trim().ToUpper())
             {
                 ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('请输入正确的验证码..')</script>");
             }
