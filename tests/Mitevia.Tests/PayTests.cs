@@ -33,7 +33,7 @@ namespace Mitevia.Tests
             {
                 var c = site.NewClient();
                 string page = ShowsOrder(c, "alipay", num, "88");
-                var r = c.PostBack(PayPath("alipay", num, "88"), page, new Dictionary<string, string> { { "Button1", "x" } });
+                var r = c.PostBack(PayPath("alipay", num, "0.01"), page, new Dictionary<string, string> { { "Button1", "x" } });
                 Assert.Equal(HttpStatusCode.Found, r.StatusCode);
                 string url = r.Headers.Location.ToString();
                 Assert.StartsWith("https://www.alipay.com/cooperate/gateway.do?", url);
@@ -89,6 +89,9 @@ namespace Mitevia.Tests
                     + "&amount=88&date=20240131153000&succeed=Y&merchant_key=other")));
                 Assert.Contains(">失败<", receive("88", "N", mac("88", "N")));
                 Assert.Equal("0|0||", site.Scalar(state));
+                string marked = c.GetText("pay/kq/receive.aspx?orderid=<b>1</b>&amount=<i>2</i>&date=1&succeed=Y&mac=x&couponid=&couponvalue=");
+                Assert.Contains("&lt;b&gt;1&lt;/b&gt;", marked);
+                Assert.DoesNotContain("<i>2</i>", marked);
 
                 string ok = receive("88", "Y", mac("88", "Y"));
                 Assert.Contains(">成功<", ok);
@@ -127,7 +130,7 @@ namespace Mitevia.Tests
             {
                 var c = site.NewClient();
                 string page = ShowsOrder(c, "tenpay", num, "12.50");
-                var r = c.PostBack(PayPath("tenpay", num, "12.50"), page, new Dictionary<string, string> { { "btnSub", "x" } });
+                var r = c.PostBack(PayPath("tenpay", num, "0.01"), page, new Dictionary<string, string> { { "btnSub", "x" } });
                 Assert.Equal(HttpStatusCode.Found, r.StatusCode);
                 string url = r.Headers.Location.ToString();
                 Assert.StartsWith("https://www.tenpay.com/cgi-bin/v1.0/pay_gate.cgi?", url);
@@ -153,14 +156,19 @@ namespace Mitevia.Tests
         {
             string html = site.NewClient().GetText("pay/paypals/Success.aspx?orderId=1231234567");
             Assert.Contains("<span id=\"OrderId\">1231234567</span>", html);
+            Assert.Contains("<span id=\"OrderId\">&lt;b&gt;1&lt;/b&gt;</span>", site.NewClient().GetText("pay/paypals/Success.aspx?orderId=<b>1</b>"));
         }
 
         // ---- helpers ----
 
-        /// <summary>Opens the pay page and checks that it shows the category, order, buyer, product and amount.</summary>
+        /// <summary>Opens the pay page and checks that it shows the category, order, buyer, product and the
+        /// category's amount, whatever amount the address names, and that markup in the address is not shown as such.</summary>
         string ShowsOrder(Client c, string gateway, string num, string amount)
         {
-            var r = c.Get(PayPath(gateway, num, amount));
+            string marked = c.GetText("pay/" + gateway + "/pay.aspx?orderId=<b>1</b>&amount=<i>2</i>&bid=" + bid);
+            Assert.Contains("&lt;b&gt;1&lt;/b&gt;", marked);
+            Assert.DoesNotContain("<i>2</i>", marked);
+            var r = c.Get(PayPath(gateway, num, "0.01"));
             Assert.Equal(HttpStatusCode.OK, r.StatusCode);
             string page = r.Content.ReadAsStringAsync().Result;
             Assert.Contains("<title>支付测试单</title>", page);

@@ -205,6 +205,7 @@ namespace Mitevia.Tests
                 Assert.Equal("pp@example.com", PayTests.Field(pay, "business"));
                 Assert.Equal(num, PayTests.Field(pay, "invoice"));
                 Assert.Equal("66.5", PayTests.Field(pay, "amount"));
+                Assert.Equal("66.5", PayTests.Field(c.GetText(to.Replace("amount=66.5", "amount=0.01")), "amount"));
                 Assert.Equal("USD", PayTests.Field(pay, "currency_code"));
                 Assert.Equal(site.BaseUrl + "pay/paypals/Success.aspx?orderId=" + num, PayTests.Field(pay, "return"));
             }

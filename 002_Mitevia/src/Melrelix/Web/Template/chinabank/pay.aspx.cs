@@ -51,12 +51,13 @@ namespace Melrelix.Web.Template.chinabank
 
         private void DataBin()
         {
+            //金额和类别取自订单，不取地址栏
             string orderId = Request["orderId"].ToString();
-            string amount = Request["amount"].ToString();
-            string isFrom = Request["bid"].ToString();
+            OleDbDataReader order = new Buss_Records().GetOneInfo(orderId);
+            string isFrom = order.Read() ? order["bid"].ToString() : "0";
+            order.Close();
             this.ViewState["bid"] = isFrom;
-            this.lbAmount.Text = amount;
-            this.lbOrderId.Text = orderId;
+            this.lbOrderId.Text = Server.HtmlEncode(orderId);
 
 
             DataSet ds2 = new DataSet();
@@ -81,6 +82,7 @@ namespace Melrelix.Web.Template.chinabank
             {
                 this.title = reader["title"].ToString();
                 lbName.Text = reader["name"].ToString();
+                this.lbAmount.Text = reader["jg"].ToString();
                 UserAuthorize a = new UserAuthorize();
                 a.XmlPath = Server.MapPath("../../SetInfo/Authorized_pelletro.xml");
                 if (!a.IsUserAuthorize())
@@ -119,7 +121,7 @@ namespace Melrelix.Web.Template.chinabank
                 v_oid = year + v_mid + time;
             }
 
-            v_amount = amount;
+            v_amount = this.lbAmount.Text;
             v_moneytype = "CNY";
 
 

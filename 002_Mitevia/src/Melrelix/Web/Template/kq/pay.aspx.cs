@@ -54,12 +54,13 @@ namespace Melrelix.Web.Template.kq
         private void DataBin()
         {
             //商品类型
+            //金额和类别取自订单，不取地址栏
             string m_orderId = Request["orderId"].ToString();
-            string m_amount = Request["amount"].ToString();
-            string m_bid = Request["bid"].ToString();
+            OleDbDataReader order = new Buss_Records().GetOneInfo(m_orderId);
+            string m_bid = order.Read() ? order["bid"].ToString() : "0";
+            order.Close();
             this.ViewState["bid"] = m_bid;
-            lbAmount.Text = m_amount;
-            lbOrderId.Text = m_orderId;
+            lbOrderId.Text = Server.HtmlEncode(m_orderId);
 
             //循环正常字段
             DataSet ds = new Buss_Records().ViewAllRecords(m_orderId);
@@ -86,6 +87,7 @@ namespace Melrelix.Web.Template.kq
             {
                 title = dr1["title"].ToString();
                 lbName.Text = dr1["name"].ToString();
+                lbAmount.Text = dr1["jg"].ToString();
 
                 UserAuthorize m_objlinceser = new UserAuthorize();
                 m_objlinceser.XmlPath = Server.MapPath("../../SetInfo/Authorized_pelletro.xml");
@@ -122,7 +124,7 @@ namespace Melrelix.Web.Template.kq
             string m_url = Request.Url.ToString();
             m_url = m_url.Substring(0, m_url.LastIndexOf('/'));
             orderid.Value = m_orderId;
-            amount.Value = m_amount;
+            amount.Value = lbAmount.Text;
             currency.Value = "1";
             isSupportDES.Value = "2";
             merchant_url.Value = m_url + "/receive.aspx";

@@ -91,8 +91,8 @@ namespace Melrelix.Web.Template.kq
             }
 
 
-            this.Lab_orderid.Text = m_orderID;
-            this.Lab_amount.Text = m_amount;
+            this.Lab_orderid.Text = Server.HtmlEncode(m_orderID);
+            this.Lab_amount.Text = Server.HtmlEncode(m_amount);
             this.Lab_result.Text = m_result;
         }
 

@@ -46,12 +46,13 @@ namespace Melrelix.Web.Template.tenpay
         private void DataBin()
         {
             //商品类型
+            //金额和类别取自订单，不取地址栏
             string m_orderId = Request["orderId"].ToString();
-            string m_amount = Request["amount"].ToString();
-            string m_bid = Request["bid"].ToString();
+            OleDbDataReader order = new Buss_Records().GetOneInfo(m_orderId);
+            string m_bid = order.Read() ? order["bid"].ToString() : "0";
+            order.Close();
             this.ViewState["bid"] = m_bid;
-            lbAmount.Text = m_amount;
-            lbOrderId.Text = m_orderId;
+            lbOrderId.Text = Server.HtmlEncode(m_orderId);
 
             //循环正常字段
             DataSet ds = new Buss_Records().ViewAllRecords(m_orderId);
@@ -78,6 +79,7 @@ namespace Melrelix.Web.Template.tenpay
             {
                 this.title = dr1["title"].ToString();
                 lbName.Text = dr1["name"].ToString();
+                lbAmount.Text = dr1["jg"].ToString();
                 UserAuthorize m_objlinceser = new UserAuthorize();
                 m_objlinceser.XmlPath = Server.MapPath("../../SetInfo/Authorized_pelletro.xml");
                 if (!m_objlinceser.IsUserAuthorize())
@@ -150,7 +152,9 @@ namespace Melrelix.Web.Template.tenpay
             string m_url1 = "";
             bool isSucess = pay.GetPayUrl(out m_url1);
             if (!isSucess)
-            { }
+            {
+                Response.Write("<script>alert('财付通商户号或密钥未设置，无法付款.')</script>");
+            }
             else
             {
                 Response.Redirect(m_url1);

@@ -21,7 +21,7 @@ namespace mitevia.web.pay.paypals
             {
                 if (!string.IsNullOrEmpty(Request.Params["orderId"]))
                 {
-                    OrderId.Text = Request.Params["orderId"].ToString();
+                    OrderId.Text = Server.HtmlEncode(Request.Params["orderId"].ToString());
                 }
             }
         }

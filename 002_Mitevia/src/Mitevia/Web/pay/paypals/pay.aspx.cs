@@ -28,8 +28,14 @@ namespace mitevia.web.pay.paypals
                 if (!string.IsNullOrEmpty(Request.Params["orderId"]))
                 {
                     invoice = Request.Params["orderId"].ToString();
-                    amount = Request.Params["amount"];
-                    lbOrderId.Text = invoice;
+                    //金额取自订单所属类别的价格，不取地址栏
+                    OleDbDataReader order = new Buss_Records().GetOneInfo(invoice);
+                    int bid = order.Read() ? Convert.ToInt32(order["bid"]) : 0;
+                    order.Close();
+                    OleDbDataReader type = new Buss_FormType().GetOneFormType(bid);
+                    amount = type.Read() ? type["jg"].ToString() : "";
+                    type.Close();
+                    lbOrderId.Text = Server.HtmlEncode(invoice);
                     lbAmount.Text = amount;
 
                     OleDbDataReader dr = new Buss_Config().GetOneConfig("paypal");

@@ -45,13 +45,14 @@ namespace Melrelix.Web.Template.Template1.alipay
 		/// </summary>
 		private void DataBin()
 		{
+			//金额和类别取自订单，不取地址栏
 			string orderId = Request["orderId"].ToString();
-			string amount = Request["amount"].ToString();
-			string bid = Request["bid"].ToString();
+			OleDbDataReader order = new Buss_Records().GetOneInfo(orderId);
+			string bid = order.Read() ? order["bid"].ToString() : "0";
+			order.Close();
 
 			this.ViewState["bid"] = bid;
-			lbAmount.Text = amount;
-			lbOrderId.Text = orderId;
+			lbOrderId.Text = Server.HtmlEncode(orderId);
 			DataSet ds = new Buss_Records().ViewAllRecords(orderId);
 			foreach(DataRow row in ds.Tables[0].Rows)
 			{
@@ -72,6 +73,7 @@ namespace Melrelix.Web.Template.Template1.alipay
 			{
 				title = dr["title"].ToString();
 				lbName.Text = dr["name"].ToString();
+				lbAmount.Text = dr["jg"].ToString();
 				Mitevia.DesEncrypt.UserAuthorize ua=new Mitevia.DesEncrypt.UserAuthorize();
 				ua.XmlPath = Server.MapPath("../../SetInfo/Authorized_pelletro.xml");
 				if(!ua.IsUserAuthorize())	//判断是否授权
