@@ -3,11 +3,11 @@
 # it with nginx in front of fastcgi-mono-server4 on 127.0.0.1, then prints its address.
 #   ./start.sh        start (or restart)        ./start.sh stop    stop what it started
 # Settings (environment): MITEVIA_PORT  port of the site (default 8080; Mono listens on the next one)
-#                         MITEVIA_ROOT  application root (default 002_Mitevia/src/Mitevia)
+#                         MITEVIA_ROOT  application root (default src/Mitevia)
 #                         MITEVIA_RUN   folder for pid files, logs and nginx's own files (default .run)
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
-root=${MITEVIA_ROOT:-$here/002_Mitevia/src/Mitevia}
+root=${MITEVIA_ROOT:-$here/src/Mitevia}
 run=${MITEVIA_RUN:-$here/.run}
 port=${MITEVIA_PORT:-8080}
 mkdir -p "$run/tmp"
@@ -24,11 +24,11 @@ stop() {
 if [ "$1" = stop ]; then stop; exit 0; fi
 stop
 
-dll=$here/002_Mitevia/src/Mitevia/bin/mitevia.web.dll
+dll=$here/src/Mitevia/bin/mitevia.web.dll
 if [ ! -f "$dll" ] || [ -n "$(find "$here" -name '*.cs' -newer "$dll" -not -path '*/tests/*' -not -path '*/obj/*' | head -1)" ]; then
   dotnet build "$here/mitevia.web.csproj" -nologo -v q
 fi
-if [ "$root" != "$here/002_Mitevia/src/Mitevia" ]; then mkdir -p "$root/bin" && cp "$here"/002_Mitevia/src/Mitevia/bin/*.dll "$root/bin/"; fi
+if [ "$root" != "$here/src/Mitevia" ]; then mkdir -p "$root/bin" && cp "$here"/src/Mitevia/bin/*.dll "$root/bin/"; fi
 db=$root/Web/database/data.mdb
 [ -f "$db" ] || sqlite3 "$db" < "$root/Web/database/schema.sql"
 

@@ -30,7 +30,7 @@ namespace Mitevia.Tests
             string temp = Path.Combine(Path.GetTempPath(), "mitevia-test-" + Guid.NewGuid().ToString("N"));
             Root = Path.Combine(temp, "root");
             Run = Path.Combine(temp, "run");
-            Copy(Path.Combine(Repo, "002_Mitevia/src/Mitevia"), Root);
+            Copy(Path.Combine(Repo, "src/Mitevia"), Root);
             port = FreePortPair();
             BaseUrl = "http://127.0.0.1:" + port + "/Web/";
             Shell("start.sh");

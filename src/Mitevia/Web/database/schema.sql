@@ -170,7 +170,7 @@ CREATE TABLE db_ip (
     AddTime  VARCHAR(50)  NOT NULL DEFAULT ''          -- DateTime.Now.ToString(), kept as written
 );
 
--- Source products for ShopProductSync.ImportProducts (006_DataAccess/src/ShopProductSync.cs).
+-- Source products for ShopProductSync.ImportProducts (src/DataAccess/ShopProductSync.cs).
 -- Prices are converted with Convert.ToDecimal/ToDouble, so they are never NULL.
 CREATE TABLE content (
     id               INTEGER PRIMARY KEY AUTOINCREMENT,
