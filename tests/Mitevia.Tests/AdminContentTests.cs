@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Mitevia.Tests
 {
-    /// <summary>Admin content (jobs 15-18): templates, gateway settings, categories, fields and options.</summary>
+    /// <summary>Admin content: templates, gateway settings, categories, fields and options.</summary>
     [Collection("site")]
     public class AdminContentTests : IDisposable
     {
@@ -224,7 +224,7 @@ namespace Mitevia.Tests
             Assert.Matches("type=\"radio\"[^>]*value=\"v\" /><label[^>]*>opt_r<", page);
             Assert.Matches("type=\"checkbox\"[^>]*value=\"v\" /><label[^>]*>opt_c<", page);
             Assert.Matches("<option value=\"v\">opt_l</option>", page);
-            // Front form: its view (Template/default/index.aspx) is another job's; the rows above are what it binds.
+            // Front form: its view (Template/default/index.aspx) is tested with the visitor's pages; the rows above are what it binds.
         }
 
         [Fact]

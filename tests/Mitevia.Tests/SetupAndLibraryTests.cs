@@ -98,7 +98,7 @@ namespace Mitevia.Tests
             }
         }
 
-        // Job 23, on a site of its own: its Web.config change restarts that site.
+        // SetUp, on a site of its own: its Web.config change restarts that site.
         [Fact]
         public void SetUpWritesTheSettingsOnceAndTheSiteRunsOnThem()
         {
@@ -135,7 +135,6 @@ namespace Mitevia.Tests
             }
         }
 
-        // Job 24.
         [Fact]
         public void IosUpdateTurnsTheUploadColumnIntoMemoOnce()
         {
@@ -150,7 +149,7 @@ namespace Mitevia.Tests
             Assert.Contains("更新失败", c.GetText("IosUpdate.aspx"));
         }
 
-        // Job 25: XmlSetSiteInfo, on a copy of SetSiteInfo.xml.
+        // XmlSetSiteInfo, on a copy of SetSiteInfo.xml.
         [Fact]
         public void SiteInfoNodesAreCreatedChangedAndRead()
         {
@@ -189,7 +188,7 @@ namespace Mitevia.Tests
             finally { File.Delete(file); }
         }
 
-        // Job 25: XmlProvider.ChangeLookForNode on the site's rules file; the rewriter and the links follow.
+        // XmlProvider.ChangeLookForNode on the site's rules file; the rewriter and the links follow.
         [Fact]
         public void PostfixChangeMovesTheRewriteAndTheLinks()
         {
@@ -205,7 +204,7 @@ namespace Mitevia.Tests
             finally { File.WriteAllBytes(file, before); }
         }
 
-        // Job 25: XmlProv.LookForAndSendToNode moves the rules under another folder, and back.
+        // XmlProv.LookForAndSendToNode moves the rules under another folder, and back.
         [Fact]
         public void RulesMoveUnderAnotherFolderAndBack()
         {
@@ -227,7 +226,6 @@ namespace Mitevia.Tests
                 "values('" + name + "','Z1','I1',' it''s ','" + market + "',45,40,3,4,'P1.jpg','B1')");
         }
 
-        // Job 26.
         [Fact]
         public void ProductsAreImportedThenDiscounted()
         {
@@ -264,7 +262,7 @@ namespace Mitevia.Tests
             return Convert.ToBase64String(new DESCryptoServiceProvider().CreateEncryptor(Encoding.UTF8.GetBytes(key), iv).TransformFinalBlock(b, 0, b.Length));
         }
 
-        // Job 27: DES with keys and values made here.
+        // DES with keys and values made here.
         [Fact]
         public void DesDecryptsWhatTheTestEncrypted()
         {
@@ -285,7 +283,7 @@ namespace Mitevia.Tests
             Assert.Equal("Bad PKCS7 padding. Invalid length 9.", new Mitevia.DesEncrypt.DesEncrypt().Decrypt(b64, "other!!k"));
         }
 
-        // Job 27: the shipped licence file holds no licence, and one holding values that don't decrypt is no licence either.
+        // The shipped licence file holds no licence, and one holding values that don't decrypt is no licence either.
         [Fact]
         public void SiteIsUnlicensed()
         {

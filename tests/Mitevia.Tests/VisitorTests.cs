@@ -182,7 +182,7 @@ namespace Mitevia.Tests
             finally { site.Exec("update config set look=0 where jk='支付宝'"); }
         }
 
-        // Job 8: the PayPal page posts the order to PayPal's web checkout with the account and first currency of its settings.
+        // The PayPal page posts the order to PayPal's web checkout with the account and first currency of its settings.
         [Fact]
         public void PaypalChoiceOpensAFormForPaypalsCheckout()
         {
