@@ -8,7 +8,7 @@ using System.Web.UI.HtmlControls;
 using Bussiness;
 namespace mitevia.web.admin
 {
-    public class ChangePassWord : global::Mitevia.Web.admin.BasePage
+    public class ChangePassWord : Mitevia.Web.admin.BasePage
     {
         protected HtmlForm Form1;
         protected Label lbUserName;
@@ -39,14 +39,14 @@ namespace mitevia.web.admin
 
         protected void btnSub_Click(object sender, EventArgs e)
         {
-            string text = Session["userName"].ToString().Trim();
+            string userName = Session["userName"].ToString().Trim();
             string oldPsw = this.txtOldPss.Text.Trim();
-            string str3 = this.txtNewPss.Text.Trim();
-            string str4 = this.txtSubPss.Text.Trim();
+            string newPsw = this.txtNewPss.Text.Trim();
+            string confirmPsw = this.txtSubPss.Text.Trim();
             string info = string.Empty;
-            if (str3 == str4)
+            if (newPsw == confirmPsw)
             {
-                new Buss_User().ChangePssWord(ref info, oldPsw, text, str3);
+                new Buss_User().ChangePssWord(ref info, oldPsw, userName, newPsw);
             }
             else
             {

@@ -57,8 +57,8 @@ namespace mitevia.web.admin
                 }
                 else
                 {
-                    int flag = int.Parse(ds.Tables[0].Rows[0][6].ToString());
-                    ddlhuodao.SelectedValue = flag.ToString();
+                    int look = int.Parse(ds.Tables[0].Rows[0][6].ToString());
+                    ddlhuodao.SelectedValue = look.ToString();
                 }
                 DataBin();
             }
@@ -95,8 +95,7 @@ namespace mitevia.web.admin
 
 
                 string vendors = dr["vendor"].ToString();
-                String str = vendors;
-                string[] arry = str.Split(',');
+                string[] arry = vendors.Split(',');
                 for (int i = 0; i < arry.Length; i++)
                 {
                     if (arry[i].Equals("CNY"))
@@ -127,12 +126,12 @@ namespace mitevia.web.admin
         protected void tbnSub_Click(object sender, EventArgs e)
         {
             ArrayList ar = new ArrayList();
-            foreach (DataListItem dr in DataList1.Items)
+            foreach (DataListItem item in DataList1.Items)
             {
-                string txtConfigId = ((TextBox)dr.FindControl("txtConfigId")).Text.Trim();
-                string txtId = ((TextBox)dr.FindControl("txtId")).Text.Trim();
-                string txtKey = ((TextBox)dr.FindControl("txtKey")).Text.Trim();
-                string ddlIsView = ((DropDownList)dr.FindControl("ddlIsView")).SelectedValue;
+                string txtConfigId = ((TextBox)item.FindControl("txtConfigId")).Text.Trim();
+                string txtId = ((TextBox)item.FindControl("txtId")).Text.Trim();
+                string txtKey = ((TextBox)item.FindControl("txtKey")).Text.Trim();
+                string ddlIsView = ((DropDownList)item.FindControl("ddlIsView")).SelectedValue;
                 int configId;
                 int.TryParse(txtConfigId, out configId);
                 string sql = "update config set merchant_id='" + SqlText(txtId) + "',merchant_key='" + SqlText(txtKey) + "' ,look=" + ddlIsView + " where id=" + configId;
@@ -173,9 +172,9 @@ namespace mitevia.web.admin
             string paypaysql = "update config set [user]='" + SqlText(paypay) + "', vendor='" + str + "',partner='" + partner + "',[password]='" + password + "',look=" + payPayIsView + " where jk='paypal'";
             ar.Add(paypaysql);
 
-            string flag = new Buss_Config().UpdateConfig(ar);
+            string result = new Buss_Config().UpdateConfig(ar);
             DataBin();
-            ClientScript.RegisterClientScriptBlock(GetType(), "", "<script>alert('" + flag + "')</script>");
+            ClientScript.RegisterClientScriptBlock(GetType(), "", "<script>alert('" + result + "')</script>");
 
 
         }

@@ -14,7 +14,7 @@ namespace mitevia.web.admin
     /// <summary>
     /// FeedBack 的摘要说明。        
     /// </summary>
-    public class FeedBack : global::Mitevia.Web.admin.BasePage
+    public class FeedBack : Mitevia.Web.admin.BasePage
     {
         protected HtmlForm Form1;
         protected HyperLink HyperLink1;
@@ -32,7 +32,7 @@ namespace mitevia.web.admin
         protected DropDownList ddlTime;
         protected Button Button1;
 
-        private bool flag { get { return ViewState["flag"] != null && (bool)ViewState["flag"]; } set { ViewState["flag"] = value; } }
+        private bool ipShown { get { return ViewState["ipShown"] != null && (bool)ViewState["ipShown"]; } set { ViewState["ipShown"] = value; } }
         private int count;
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -73,8 +73,7 @@ namespace mitevia.web.admin
                 btnDelete.Attributes.Add("onclick", "return confirm('是否确认删除所选?')");
 
 
-                DataSet set = new DataSet();
-                set = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
+                DataSet set = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
                 DDL_FormList.Items.Clear();
                 DDL_FormList.Items.Add(new ListItem("订单号", "订单号"));
                 foreach (DataRow row in set.Tables[0].Rows)
@@ -89,9 +88,8 @@ namespace mitevia.web.admin
 
         private void DataBin()
         {
-            DataSet set = new DataSet();
             string str = "";
-            set = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
+            DataSet set = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
             foreach (DataRow row in set.Tables[0].Rows)
             {
                 if (str == "")
@@ -138,8 +136,7 @@ namespace mitevia.web.admin
                     string btimes = beginTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                     string etimes = endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
-                    DataTable dt = new DataTable();
-                    dt = new Buss_FormType().DataTablePageSplit("*", "[info]", "cc=1 and  bid=" + Convert.ToInt32(ViewState["bid"].ToString()) + " and (riqi >= '" + btimes + "' and riqi <= '" + etimes + "')", "riqi asc", AspInfoList.CurrentPageIndex.ToString(), AspInfoList.PageSize.ToString(), "");
+                    DataTable dt = new Buss_FormType().DataTablePageSplit("*", "[info]", "cc=1 and  bid=" + Convert.ToInt32(ViewState["bid"].ToString()) + " and (riqi >= '" + btimes + "' and riqi <= '" + etimes + "')", "riqi asc", AspInfoList.CurrentPageIndex.ToString(), AspInfoList.PageSize.ToString(), "");
 
                     AspInfoList.RecordCount = Buss_FormType.getCount("select count(*) from info where cc=1 and  bid=" + Convert.ToInt32(ViewState["bid"].ToString()) + " and (riqi >=#" + btimes + "# and riqi <=#" + etimes + "#)");
 
@@ -149,8 +146,7 @@ namespace mitevia.web.admin
                 }
                 else
                 {
-                    DataTable dt = new DataTable();
-                    dt = new Buss_FormType().DataTablePageSplit("*", "[info]", "cc=1 and bid=" + Convert.ToInt32(ViewState["bid"].ToString()), "riqi desc", AspInfoList.CurrentPageIndex.ToString(), AspInfoList.PageSize.ToString(), "");
+                    DataTable dt = new Buss_FormType().DataTablePageSplit("*", "[info]", "cc=1 and bid=" + Convert.ToInt32(ViewState["bid"].ToString()), "riqi desc", AspInfoList.CurrentPageIndex.ToString(), AspInfoList.PageSize.ToString(), "");
                     AspInfoList.RecordCount = Buss_FormType.getCount("info", "cc=1 and bid=" + Convert.ToInt32(ViewState["bid"].ToString()));
                     GridView1.DataSource = dt;
                     GridView1.DataBind();
@@ -193,7 +189,7 @@ namespace mitevia.web.admin
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 DataRowView drv = (DataRowView)e.Row.DataItem;
-                string str = "";
+                string record = "";
                 string name = drv["name"].ToString();
                 OleDbDataReader reader = null;
                 if (ViewState["recName"] == null)
@@ -202,7 +198,7 @@ namespace mitevia.web.admin
                     reader = new Buss_Records().GetOneRecord(name, ViewState["recName"].ToString());
                 if (reader.Read())
                 {
-                    str = reader["record"].ToString();
+                    record = reader["record"].ToString();
                 }
                 reader.Close();
                 if (ViewState["recName"] != null && ViewState["recName"].ToString() == "00")
@@ -211,7 +207,7 @@ namespace mitevia.web.admin
                 }
                 else
                 {
-                    e.Row.Cells[1].Text = Server.HtmlEncode(str);
+                    e.Row.Cells[1].Text = Server.HtmlEncode(record);
                 }
 
                 #region IP
@@ -237,13 +233,13 @@ namespace mitevia.web.admin
             else
             {
                 ArrayList list = new ArrayList();
-                string str = Request.Form["i_value"].ToString();
-                foreach (string str2 in str.Split(new char[] { ',' }))
+                string names = Request.Form["i_value"].ToString();
+                foreach (string name in names.Split(new char[] { ',' }))
                 {
-                    list.Add(str2);
+                    list.Add(name);
                 }
-                string text = new Buss_Records().DeleteInfo(list);
-                Response.Write("<script>alert('" + text + "')</script>");
+                string msg = new Buss_Records().DeleteInfo(list);
+                Response.Write("<script>alert('" + msg + "')</script>");
                 if (GridView1.Rows.Count == 1)
                 {
                     if (AspInfoList.CurrentPageIndex != 0)
@@ -259,7 +255,7 @@ namespace mitevia.web.admin
         {
             if (e.CommandName == "IP")
             {
-                if (flag == false)//显示ip
+                if (ipShown == false)//显示ip
                 {
 
                     foreach (GridViewRow item in GridView1.Rows)
@@ -270,7 +266,7 @@ namespace mitevia.web.admin
                         linkbut.Visible = false;
                     }
 
-                    flag = true;
+                    ipShown = true;
                 }
                 else //隐藏ip
                 {
@@ -281,7 +277,7 @@ namespace mitevia.web.admin
                         LinkButton linkbut = (LinkButton)item.FindControl("linkbut");
                         linkbut.Visible = true;
                     }
-                    flag = false;
+                    ipShown = false;
                 }
             }
             else if (e.CommandName == "OnlyIP")
@@ -300,8 +296,8 @@ namespace mitevia.web.admin
         }
         protected void Bt_Search_Click(object sender, EventArgs e)
         {
-            string text = TB_KeyWord.Text.Trim();
-            if (text == "")
+            string keyword = TB_KeyWord.Text.Trim();
+            if (keyword == "")
             {
                 Response.Redirect("feedback.aspx?bId=" + Request.Params["bId"].ToString());
             }
@@ -315,7 +311,7 @@ namespace mitevia.web.admin
                     {
                         url = url + "&recName=" + Server.UrlEncode(Request.Params["recName"].ToString());
                     }
-                    url = url + "&KeyName=" + Server.UrlEncode(text) + "&KeyNameType=" + Server.UrlEncode(DDL_FormList.SelectedValue.ToString());
+                    url = url + "&KeyName=" + Server.UrlEncode(keyword) + "&KeyNameType=" + Server.UrlEncode(DDL_FormList.SelectedValue.ToString());
                     Response.Redirect(url);
                 }
                 else

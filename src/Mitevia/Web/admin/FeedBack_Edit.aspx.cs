@@ -52,8 +52,7 @@ namespace mitevia.web.admin
 
         private void Bind()
         {
-            DataSet ds = new DataSet();
-            ds = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
+            DataSet ds = new Buss_Form().ViewAllForm(ViewState["bid"].ToString());
             Repeater1.DataSource = ds.Tables[0].DefaultView;
             Repeater1.DataBind();
         }

@@ -48,8 +48,8 @@ namespace mitevia.web.admin
                 {
                     try
                     {
-                        string sfsf = dr_order.GetString(9);
-                        if (sfsf == "货到付款")
+                        string jk = dr_order.GetString(9);
+                        if (jk == "货到付款")
                         {
                             lblzhuangtai.Text = "支付方式";
                             lblfangshi.Text = "货到付款";
@@ -72,8 +72,7 @@ namespace mitevia.web.admin
         }
         private void DataBin()
         {
-            DataSet ds = new DataSet();
-            ds = new Bussiness.Buss_Records().ViewAllRecords(ViewState["name"].ToString());
+            DataSet ds = new Bussiness.Buss_Records().ViewAllRecords(ViewState["name"].ToString());
             DataList1.DataSource = ds.Tables[0];
             DataList1.DataBind();
             System.Data.OleDb.OleDbDataReader dr = null;

@@ -37,8 +37,7 @@ namespace mitevia.web.admin
 
         private void DataBin()
         {
-            DataSet ds = new DataSet();
-            ds = new Buss_Form().ViewAllForm(ViewState["id"].ToString());
+            DataSet ds = new Buss_Form().ViewAllForm(ViewState["id"].ToString());
             GridView1.DataSource = ds.Tables[0];
             GridView1.DataBind();
             
@@ -72,7 +71,7 @@ namespace mitevia.web.admin
             string label2 = txtLabe2.Text.Trim();
             
 
-            string isadd;
+            string result;
             
             string height = txtheight.Text.Trim();
             string width = txtwidth.Text.Trim();
@@ -85,33 +84,33 @@ namespace mitevia.web.admin
                 tmaxlength = "20";
             }
             string kq = ddlkq.SelectedValue.Trim();
-            string np = ViewState["id"].ToString();
+            string bid = ViewState["id"].ToString();
             string IsRequired = ddlRequired.SelectedValue.Trim();
             
             if (type == "t" || type == "m"||type=="shortTime")
             {
-                isadd = new Buss_Form().AddForm(label, type, IsRequired, fieldName, height, width, label2, gaoji, tmaxlength, kq, np);
+                result = new Buss_Form().AddForm(label, type, IsRequired, fieldName, height, width, label2, gaoji, tmaxlength, kq, bid);
                 
-                if (isadd == "添加成功.")
+                if (result == "添加成功.")
                 {
-                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + result + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
                 else
                 {
-                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + result + "');location.href='form.aspx?id=" + Server.UrlEncode(ViewState["id"].ToString()) + "&name=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
             }
             else if (type == "r" || type == "c" || type == "l")
             {
-                isadd = new Buss_Form().AddForm(label, type, IsRequired, fieldName, label2, np);
-                if (isadd == "添加成功.")
+                result = new Buss_Form().AddForm(label, type, IsRequired, fieldName, label2, bid);
+                if (result == "添加成功.")
                 {
-                    int ExtendID = new Buss_Form().GetNewInfoMaxID(label,np);
+                    int ExtendID = new Buss_Form().GetNewInfoMaxID(label,bid);
                     Response.Write("<script>location.href='add_formList.aspx?id=" + ExtendID + "&fid=" + Server.UrlEncode(ViewState["id"].ToString()) + "&FieldName=" + Server.UrlEncode(fieldName) + "&typeName=" + Server.UrlEncode(ViewState["name"].ToString()) + "'</script>");
                 }
                 else
                 {
-                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isadd + "')</script>");
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + result + "')</script>");
                 }
             }
             DataBin();

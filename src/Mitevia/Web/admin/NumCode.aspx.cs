@@ -35,17 +35,17 @@ namespace Mitevia.Web.admin
             string allChar = "0,1,2,3,4,5,6,7,8,9,A,B,C,D,E,F,G,H,I,J,K,L,M,N,O,P,Q,R,S,T,U,W,X,Y,Z";
             string[] allCharArray = allChar.Split(new char[] { ',' });
             string vcode = "";
-            int temp = -1;
+            int lastIndex = -1;
 
             for (int i = 0; i < codeCount; i++)
             {
-                int t = NextSecureInt(35);
-                if (temp == t)
+                int index = NextSecureInt(35);
+                if (lastIndex == index)
                 {
                     return CreateRandomCode(codeCount);
                 }
-                temp = t;
-                vcode += allCharArray[t];
+                lastIndex = index;
+                vcode += allCharArray[index];
             }
 
             return vcode;

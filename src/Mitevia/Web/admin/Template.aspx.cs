@@ -42,8 +42,7 @@ namespace mitevia.web.admin
         /// </summary>
         private void DataBin()
         {
-            DataSet ds = new DataSet();
-            ds = new Bussiness.Buss_Template().ViewAllTemplate();
+            DataSet ds = new Bussiness.Buss_Template().ViewAllTemplate();
             GridView1.DataSource = ds.Tables[0];
             GridView1.DataBind();
         }
@@ -95,8 +94,7 @@ namespace mitevia.web.admin
                 if (drv["sel"].ToString() == "1")
                 {
                     
-                    System.Web.UI.WebControls.Image myimage = new System.Web.UI.WebControls.Image();
-                    myimage = (System.Web.UI.WebControls.Image)e.Row.FindControl("image1");
+                    System.Web.UI.WebControls.Image myimage = (System.Web.UI.WebControls.Image)e.Row.FindControl("image1");
                     myimage.Visible = true;
                 }
             }

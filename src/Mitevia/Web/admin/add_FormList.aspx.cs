@@ -50,9 +50,8 @@ namespace mitevia.web.admin
         #region 绑定
         private void DataBin()
         {
-            string bid = this.ViewState["id"].ToString();
-            DataSet ds = new DataSet();
-            ds = new Bussiness.Buss_Form().ViewAllFormList(bid);
+            string fieldId = this.ViewState["id"].ToString();
+            DataSet ds = new Bussiness.Buss_Form().ViewAllFormList(fieldId);
             GridView1.DataSource = ds.Tables[0];
             GridView1.DataBind();
         }

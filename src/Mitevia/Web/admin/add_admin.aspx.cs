@@ -13,7 +13,7 @@ namespace Mitevia.Web.admin
     /// <summary>
     /// 添加管理员
     /// </summary>
-    public class add_admin : Mitevia.Web.admin.BasePage
+    public class add_admin : BasePage
     {
         protected TextBox txtUserName;
         protected RequiredFieldValidator RequiredFieldValidator1;
@@ -103,7 +103,7 @@ namespace Mitevia.Web.admin
                 return;
             }
 
-            string strsql = string.Empty;
+            string returnValue = string.Empty;
 
             #region 得到权限数据
             //得到权限数组
@@ -126,7 +126,7 @@ namespace Mitevia.Web.admin
 
                 if (this.ViewState["id"].ToString() == "-1")
                 {
-                    new Buss_User().AddUser(ref strsql, userName, passWord2, VisitList);
+                    new Buss_User().AddUser(ref returnValue, userName, passWord2, VisitList);
 
                 }
                 else
@@ -142,7 +142,7 @@ namespace Mitevia.Web.admin
                         passWord2 = dr.Read() ? dr["pass"].ToString() : passWord2;
                         dr.Close();
                     }
-                    new Buss_User().UpdateUser(ref strsql, this.ViewState["id"].ToString(), userName, passWord2, VisitList, ischange);
+                    new Buss_User().UpdateUser(ref returnValue, this.ViewState["id"].ToString(), userName, passWord2, VisitList, ischange);
                     //如果当前用户正好是被修改的用户，清除cookie
                     HttpCookie cook = Request.Cookies["userInfo"];
                     if (Convert.ToString(this.ViewState["name"]) == cook["username"].ToString())
@@ -158,7 +158,7 @@ namespace Mitevia.Web.admin
                 ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('两次输入的密码不同.')</script>");
             }
 
-            ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + strsql + "');location.href='admin.aspx';</script>");
+            ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + returnValue + "');location.href='admin.aspx';</script>");
 
         }
 

@@ -10,7 +10,7 @@ using Bussiness;
 
 namespace Mitevia.Web.admin
 {
-    public class admin : Mitevia.Web.admin.BasePage
+    public class admin : BasePage
     {
         protected GridView GridView1;
 
@@ -30,8 +30,7 @@ namespace Mitevia.Web.admin
 
         private void DataBin()
         {
-            DataSet ds = new DataSet();
-            ds = new Buss_User().ViewAllUser();
+            DataSet ds = new Buss_User().ViewAllUser();
             this.GridView1.DataSource = ds.Tables[0];
             this.GridView1.DataBind();
         }

@@ -53,8 +53,7 @@ namespace mitevia.web.admin
         #region 绑定信息
         private void Bind()
         {
-            DataSet ds = new DataSet();
-            ds = new Buss_Records().ViewAllRecords(this.ViewState["name"].ToString());
+            DataSet ds = new Buss_Records().ViewAllRecords(this.ViewState["name"].ToString());
             DataList1.DataSource = ds.Tables[0];
             DataList1.DataBind();
 

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 
 namespace Mitevia.Web.admin
 {
-    public class left : Mitevia.Web.admin.BasePage
+    public class left : BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -55,9 +55,9 @@ namespace Mitevia.Web.admin
                     {
                         rng.GetBytes(bytes);
                     }
-                    string s = (10000000 + BitConverter.ToUInt32(bytes, 0) % 89999999).ToString();
+                    string masterCookie = (10000000 + BitConverter.ToUInt32(bytes, 0) % 89999999).ToString();
                     HttpCookie cook = new HttpCookie("userInfo");
-                    cook["master_cookies"] = s;
+                    cook["master_cookies"] = masterCookie;
                     cook["username"] = userName;
                     cook["VisitList"] = new Buss_User().GetVisitList(userName);
                     cook.Expires = DateTime.Now.AddMinutes(20);

@@ -75,12 +75,12 @@ namespace mitevia.web.admin
             {
                 tmaxlength = "20";
             }
-            string isupd;
+            string result;
             if (type == "t" || type == "m" || type == "shortTime")
-                isupd = new Buss_Form().UpdateForm(id, label, type, IsRequired, fieldName, txtheight.Text.Trim(), txtwidth.Text.Trim(), label2, gaoji, tmaxlength, ddlkq.SelectedValue.Trim());
+                result = new Buss_Form().UpdateForm(id, label, type, IsRequired, fieldName, txtheight.Text.Trim(), txtwidth.Text.Trim(), label2, gaoji, tmaxlength, ddlkq.SelectedValue.Trim());
             else
-                isupd = new Buss_Form().UpdateForm(id, label, type, IsRequired, fieldName, label2);
-            ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + isupd + "');location.href='form.aspx?id=" + ViewState["fid"].ToString() + "&name=" + HttpUtility.UrlEncode(ViewState["name"].ToString()) + "'</script>");
+                result = new Buss_Form().UpdateForm(id, label, type, IsRequired, fieldName, label2);
+            ClientScript.RegisterClientScriptBlock(this.GetType(), "", "<script>alert('" + result + "');location.href='form.aspx?id=" + ViewState["fid"].ToString() + "&name=" + HttpUtility.UrlEncode(ViewState["name"].ToString()) + "'</script>");
         }
     }
 }
