@@ -174,9 +174,9 @@ namespace Bussiness
         /// 查看当前订单分类下的所有未删除表单
         /// </summary>
         /// <returns></returns>
-        public DataSet ViewAllForm(string id)
+        public DataSet ViewAllForm(string bid)
         {
-            return new Data_Form().ViewAllForm(id);
+            return new Data_Form().ViewAllForm(bid);
         }
 
         /// <summary>

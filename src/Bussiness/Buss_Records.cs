@@ -131,18 +131,18 @@ namespace Bussiness
         /// 根据编号查找订单表单数据
         /// </summary>
         /// <returns></returns>
-        public OleDbDataReader GetOneRecord(string record)
+        public OleDbDataReader GetOneRecord(string bid)
         {
-            return new Data_Records().GetOneRecord(record);
+            return new Data_Records().GetOneRecord(bid);
         }
 
         /// <summary>
         /// 根据编号查找订单表单数据
         /// </summary>
         /// <returns></returns>
-        public OleDbDataReader GetOneRecord(string record,string name)
+        public OleDbDataReader GetOneRecord(string bid,string name)
         {
-            return new Data_Records().GetOneRecord(record,name);
+            return new Data_Records().GetOneRecord(bid,name);
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace Bussiness
         public bool AddRecords(ArrayList al,string cid,string bid)
         {
             ArrayList ar_sql = new ArrayList();
-            string[] temp;
+            string[] fields;
             string record;
             string name;
             string kq;
@@ -192,10 +192,10 @@ namespace Bussiness
             }
             for (int i = 0; i < al.Count; i++)
             {
-                temp = al[i].ToString().Split(',');
-                record = temp[0];
-                name = temp[1];
-                if (!SqlLiteral(temp[2], out kq))
+                fields = al[i].ToString().Split(',');
+                record = fields[0];
+                name = fields[1];
+                if (!SqlLiteral(fields[2], out kq))
                 {
                     return false;
                 }

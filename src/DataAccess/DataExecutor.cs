@@ -118,12 +118,12 @@ namespace DataAccess
                 return new DbObjectForAccess(connectionStringForAcc).GetReader(ref resultDataReader, procedureName);
 		}
 
-        public static bool GetReader(ref OleDbDataReader resultDataReader, string procedureName, OleDbParameter[] OleDbParameters) //执行带参数的存储过程返回记录集
+        public static bool GetReader(ref OleDbDataReader resultDataReader, string sqlcomm, OleDbParameter[] OleDbParameters) //执行带参数的sql语句返回记录集
         {
             if (Type() == "sql")
-                return new DbObjectForAccess(connectionStringForSql).GetReader(ref resultDataReader, procedureName, OleDbParameters);
+                return new DbObjectForAccess(connectionStringForSql).GetReader(ref resultDataReader, sqlcomm, OleDbParameters);
             else
-                return new DbObjectForAccess(connectionStringForAcc).GetReader(ref resultDataReader, procedureName, OleDbParameters);
+                return new DbObjectForAccess(connectionStringForAcc).GetReader(ref resultDataReader, sqlcomm, OleDbParameters);
         }
         //执行带参数的存储过程
         public static DataTable GetDataTable(string tableName, string procedureName, OleDbParameter[] OleDbParameters)
@@ -226,13 +226,13 @@ namespace DataAccess
             else
                 return new DbObjectForAccess(connectionStringForAcc).GetDsTableCollection(ds, sqlcomm);
         }
-        //执行带参数的存储过程
-        public static bool GetDsTableCollection(ref DataSet ds, string tableName, string procedureName, OleDbParameter[] OleDbParameters)
+        //执行带参数的sql语句
+        public static bool GetDsTableCollection(ref DataSet ds, string tableName, string sqlcomm, OleDbParameter[] OleDbParameters)
         {
             if (Type() == "sql")
-                return new DbObjectForAccess(connectionStringForSql).GetDsTableCollection(ref ds, tableName, procedureName, OleDbParameters);
+                return new DbObjectForAccess(connectionStringForSql).GetDsTableCollection(ref ds, tableName, sqlcomm, OleDbParameters);
             else
-                return new DbObjectForAccess(connectionStringForAcc).GetDsTableCollection(ref ds, tableName, procedureName, OleDbParameters);
+                return new DbObjectForAccess(connectionStringForAcc).GetDsTableCollection(ref ds, tableName, sqlcomm, OleDbParameters);
         }
         #endregion
         #region 执行事务处理

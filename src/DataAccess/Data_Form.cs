@@ -178,20 +178,20 @@ namespace DataAccess
 			parameters[4].Value=Labe2;
 			parameters[5].Value=id;
             //为了改变list里面的字段名 fieldname
-            string tempsql1;
-            string fieldname;
+            string listsSql;
+            string oldFieldName;
             int oldId;
             // A non-numeric id parses to 0, so the old name lookup uses id 0.
             int.TryParse(id, out oldId);
-            fieldname = DataExecutor.GetFirstData("select fieldname from Definitons where id=" + oldId);
+            oldFieldName = DataExecutor.GetFirstData("select fieldname from Definitons where id=" + oldId);
             // The Lists text is built inline, so EscapeText doubles single quotes in both names.
             // The old name is read before the update runs, because afterwards the row holds the
             // new name and the old list entries could not be found.
-            tempsql1 = "update lists set fieldname ='" + EscapeText(FieldName) + "' where fieldname='" + EscapeText(fieldname) + "'";
+            listsSql = "update lists set fieldname ='" + EscapeText(FieldName) + "' where fieldname='" + EscapeText(oldFieldName) + "'";
             // Lists are renamed only after the definition update succeeds. If the first update
             // fails, the option rows keep the old field name.
             if (DataExecutor.RunSqlcomm(sql, parameters))
-                return DataExecutor.ExeSqlcomm(tempsql1);
+                return DataExecutor.ExeSqlcomm(listsSql);
             else
                 return false;
 			
@@ -218,14 +218,14 @@ namespace DataAccess
 			return DataExecutor.RunSqlcomm(sql,parameters);
 		}
 
-		public DataSet ViewAllForm(string id)
+		public DataSet ViewAllForm(string bid)
 		{
 			// The parameter is named @id but supplies bid. Rows come back in px order.
 			sql="SELECT Definitons.* FROM Definitons where bid=? order by px";
 			OleDbParameter[] parameters={
 				new OleDbParameter("@id",OleDbType.Integer)
 			};
-			parameters[0].Value=id;
+			parameters[0].Value=bid;
 			DataSet objDataSet=new DataSet();
 			DataExecutor.GetDsTableCollection(ref objDataSet,"a",sql,parameters);
 			return objDataSet;

@@ -266,7 +266,7 @@ namespace DataAccess
         public System.Data.DataTable DataTablePageSplit(string fieldList, string tableName, string whereStr, string orderByStr, string page, string pageSize, string onlyField)
         {
             string sql = CreatePageSplitSql(fieldList, tableName, whereStr, orderByStr, page, pageSize, onlyField);
-            System.Data.DataTable dt = new System.Data.DataTable();
+            System.Data.DataTable dt;
             System.Data.DataSet ds = new System.Data.DataSet();
             DataExecutor.GetDsTableCollection(ds, sql);
             dt = ds.Tables[0];
@@ -301,7 +301,7 @@ namespace DataAccess
             string newSQL;
 
             // 计算 SQL 语句中的 ID 表达式
-            int mid = Convert.ToInt32(page) * Convert.ToInt32(pageSize);
+            int topCount = Convert.ToInt32(page) * Convert.ToInt32(pageSize);
 
             string realCondition;
 
@@ -319,12 +319,12 @@ namespace DataAccess
             if (orderByStr == "")
             {
                 string SQL = @"SELECT TOP {3} {0} FROM {1} WHERE {2}";
-                newSQL = string.Format(SQL, fieldList, tableName, realCondition, mid.ToString());
+                newSQL = string.Format(SQL, fieldList, tableName, realCondition, topCount.ToString());
             }
             else
             {
                 string SQL = @"SELECT TOP {4} {0} FROM {1} WHERE {2} ORDER BY {3}";
-                newSQL = string.Format(SQL, fieldList, tableName, realCondition, orderByStr, mid.ToString());
+                newSQL = string.Format(SQL, fieldList, tableName, realCondition, orderByStr, topCount.ToString());
             }
 
             return newSQL;

@@ -62,8 +62,7 @@ namespace DataAccess
 				DataExecutor.GetReader(ref reader,this.sql,p_Parameter);
 				if(reader.Read())
 				{
-					string ss=(string)reader["id"].ToString();
-					id=Convert.ToInt32(ss);
+					id=Convert.ToInt32(reader["id"].ToString());
 				}
 				reader.Close();
 				return id;
@@ -110,8 +109,7 @@ namespace DataAccess
 				DataExecutor.GetReader(ref reader,this.sql,p_Parameter);
 				if(reader.Read())
 				{
-					string ss=(string)reader["id"].ToString();
-					id=Convert.ToInt32(ss);
+					id=Convert.ToInt32(reader["id"].ToString());
 				}
 				reader.Close();
 				return id;
@@ -201,14 +199,14 @@ namespace DataAccess
 		/// <summary>
 		/// 获取表Records表中一个的记录
 		/// </summary>
-		public OleDbDataReader GetOneRecord(string record)
+		public OleDbDataReader GetOneRecord(string bid)
 		{
 			this.sql="SELECT [records].* FROM [records] where bid=?";
 			OleDbParameter[] p_parameter = 
 			{
 				 new OleDbParameter("@record",OleDbType.VarChar, 50)
 			};
-			p_parameter[0].Value=record;
+			p_parameter[0].Value=bid;
 			OleDbDataReader reader=null;
 			DataExecutor.GetReader(ref reader,this.sql,p_parameter);
 			return reader;
@@ -217,7 +215,7 @@ namespace DataAccess
 		/// <summary>
 		/// 获取表Records表中一个的记录
 		/// </summary>
-		public OleDbDataReader GetOneRecord(string record,string name)
+		public OleDbDataReader GetOneRecord(string bid,string name)
 		{
 			// name is bound before bid to match the placeholder order.
 			this.sql="SELECT [records].* FROM [records] where name=? and bid=?";
@@ -227,7 +225,7 @@ namespace DataAccess
 				new OleDbParameter("@record",OleDbType.VarChar, 50)
 			};
 			p_parameter[0].Value=name;
-			p_parameter[1].Value=record;
+			p_parameter[1].Value=bid;
 			OleDbDataReader reader=null;
 			DataExecutor.GetReader(ref reader,this.sql,p_parameter);
 			return reader;

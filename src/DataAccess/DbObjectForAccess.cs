@@ -32,27 +32,27 @@ namespace DataAccess
 		/// </summary>
 		private bool OpenConnection()
 		{
-			bool R=false;
+			bool opened=false;
 
 			try
 			{
 				if(__Connection.State!=System.Data.ConnectionState.Open)
 				{
 					__Connection.Open();
-					R=true;
+					opened=true;
 				}
 				else
 				{
-					R=true;
+					opened=true;
 				}
 			}
 			catch (OleDbException ex)
 			{
 				ApplicationLog log=new ApplicationLog();
 				log.WriteError(ex.Message.Trim());
-				R=false;
+				opened=false;
 			}
-			return R;
+			return opened;
 		}
 
 		//获取首行首列的值
@@ -61,7 +61,6 @@ namespace DataAccess
 			// Returns the first column of the first row as text. An empty string means the
 			// connection could not be opened or the query failed. "-1" means no row or a NULL
 			// value, so a stored -1 reads the same as a missing one.
-			string str="";
 			object obj;
 		
 			if(!OpenConnection())
@@ -139,7 +138,6 @@ namespace DataAccess
 			// Result stays 0 when the connection fails, when the query returns no row, or when an
 			// OleDbException is logged. A 0 therefore does not tell these cases apart.
 			int Result=0;
-			object obj;
 			if(!OpenConnection())
 			{
 				Result=0;
@@ -160,8 +158,7 @@ namespace DataAccess
 					}
 					else
 					{
-						obj=__Command.ExecuteScalar();
-						Result=Convert.ToInt32(obj);
+						Result=Convert.ToInt32(__Command.ExecuteScalar());
 					}
 				}
 				catch (OleDbException ex)
@@ -182,7 +179,6 @@ namespace DataAccess
 			// Same rules as the overload above: the query runs twice, and 0 covers both failure
 			// and no row.
 			int Result=0;
-			object obj;
 			if(!OpenConnection())
 			{
 				Result=0;
@@ -209,8 +205,7 @@ namespace DataAccess
 					}
 					else
 					{
-						obj=__Command.ExecuteScalar();
-						Result=Convert.ToInt32(obj);
+						Result=Convert.ToInt32(__Command.ExecuteScalar());
 					}
 				}
 				catch (OleDbException ex)
@@ -908,7 +903,7 @@ namespace DataAccess
 		#endregion
 
 		#region//==========================获取DATATABLECOLLECTION对象==============================
-		public bool GetDsTableCollection(ref DataSet Ds,string TableName,string ProcedureName,OleDbParameter[] OleDbParameters)
+		public bool GetDsTableCollection(ref DataSet Ds,string TableName,string sqlcomm,OleDbParameter[] OleDbParameters)
 		{
 			if(!OpenConnection())
 				return false;
@@ -919,7 +914,7 @@ namespace DataAccess
 				__Command=new OleDbCommand();
 				__Command.Connection=__Connection;
 				__Command.CommandType=CommandType.Text;
-				__Command.CommandText=ProcedureName;
+				__Command.CommandText=sqlcomm;
 				foreach (OleDbParameter parameter in OleDbParameters)
 				{
 					__Command.Parameters.Add(parameter);

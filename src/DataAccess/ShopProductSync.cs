@@ -27,19 +27,19 @@ namespace DataAccess
 			DataExecutor.GetDsTableCollection(ds,sql);
 			foreach(DataRow row in ds.Tables[0].Rows)
 			{
-				string xl,xs;
-				double jd;
-				xl=row["shopxphyjia"].ToString();
-				xs=row["shichangjia"].ToString();
+				string memberPrice,marketPrice;
+				double discount;
+				memberPrice=row["shopxphyjia"].ToString();
+				marketPrice=row["shichangjia"].ToString();
 				// Discount in tenths: member price 45 over market price 50 gives 9.0; a market
 				// price of 0 gives 10.0, no discount.
-				jd=Convert.ToDouble(xs)==0?10:10*Convert.ToDouble(xl)/Convert.ToDouble(xs);
-				string s=string.Format(CultureInfo.InvariantCulture,"{0:0.0}",jd);
-				string content="insert into shopxp_product(shopxpptname,zhuang,isbn,shopxpptcontent,shichangjia,shopxphyjia,shopxpvjia,kucun,dazhe,shopxpse_id,shopxpbe_id,upfilepic,p1,p2,p3,p4,bh) ";
+				discount=Convert.ToDouble(marketPrice)==0?10:10*Convert.ToDouble(memberPrice)/Convert.ToDouble(marketPrice);
+				string discountText=string.Format(CultureInfo.InvariantCulture,"{0:0.0}",discount);
+				string insertSql="insert into shopxp_product(shopxpptname,zhuang,isbn,shopxpptcontent,shichangjia,shopxphyjia,shopxpvjia,kucun,dazhe,shopxpse_id,shopxpbe_id,upfilepic,p1,p2,p3,p4,bh) ";
 				    // Quotes are doubled for SQL literals, but in the description they become
 				    // double quotes. kucun is fixed at 100 and p1 to p4 all copy zhuang.
-				    content+=" values('"+row["shopxpptname"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["isbn"].ToString().Replace("'","''")+"','"+row["shopxpptcontent"].ToString().Trim().Replace("'","\"")+"',"+NumberLiteral(row["shichangjia"])+","+NumberLiteral(row["shopxphyjia"])+","+NumberLiteral(row["shopxpvjia"])+",100,"+s+","+NumberLiteral(row["shopxpse_id"])+","+NumberLiteral(row["shopxpbe_id"])+",'"+row["upfilepic"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["bh"].ToString().Replace("'","''")+"')";
-				arr.Add(content);
+				    insertSql+=" values('"+row["shopxpptname"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["isbn"].ToString().Replace("'","''")+"','"+row["shopxpptcontent"].ToString().Trim().Replace("'","\"")+"',"+NumberLiteral(row["shichangjia"])+","+NumberLiteral(row["shopxphyjia"])+","+NumberLiteral(row["shopxpvjia"])+",100,"+discountText+","+NumberLiteral(row["shopxpse_id"])+","+NumberLiteral(row["shopxpbe_id"])+",'"+row["upfilepic"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["zhuang"].ToString().Replace("'","''")+"','"+row["bh"].ToString().Replace("'","''")+"')";
+				arr.Add(insertSql);
 			}
 			return DataExecutor.PlExeSqlcomm(arr);
 
