@@ -32,8 +32,8 @@ namespace MiteViaUpdate
             // The accessConn setting must end exactly where the file path belongs, because the
             // mapped accessPath is appended directly after it. If either setting is missing,
             // ToString throws before any connection opens.
-            string paths = System.Configuration.ConfigurationManager.AppSettings["accessConn"].ToString().Trim() + Context.Server.MapPath(System.Configuration.ConfigurationManager.AppSettings["accessPath"].ToString().Trim()) + ";";
-            using (OleDbConnection conn = new OleDbConnection(paths))
+            string connectionString = System.Configuration.ConfigurationManager.AppSettings["accessConn"].ToString().Trim() + Context.Server.MapPath(System.Configuration.ConfigurationManager.AppSettings["accessPath"].ToString().Trim()) + ";";
+            using (OleDbConnection conn = new OleDbConnection(connectionString))
             {
                 // Memo lets the upload column hold long text.
                 string sql = "ALTER TABLE info ALTER COLUMN upload Memo";

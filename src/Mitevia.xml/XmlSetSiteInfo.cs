@@ -42,18 +42,18 @@ namespace Mitevia.xml
 		/// 创建一个节点
 		/// </summary>
 		/// <param name="xPath"></param>
-		/// <param name="nodeDateList"></param>
-		public void CreateNode(string xPath,string[,] nodeDateList)
+		/// <param name="nodeDataList"></param>
+		public void CreateNode(string xPath,string[,] nodeDataList)
 		{
 			XmlDocument doc = new XmlDocument();
 			doc.Load(this._filePath);
 			XmlNode root=doc.SelectSingleNode(xPath);
 			// Each row is {element name, text}, appended in order under the first node xPath
 			// matches; the save runs only after the loop, so a throw leaves the file unchanged.
-			for (int i=0;i<nodeDateList.GetLength(0);i++)
+			for (int i=0;i<nodeDataList.GetLength(0);i++)
 			{
-				XmlElement node=doc.CreateElement(nodeDateList[i,0]);
-				node.InnerText=nodeDateList[i,1];
+				XmlElement node=doc.CreateElement(nodeDataList[i,0]);
+				node.InnerText=nodeDataList[i,1];
 				root.AppendChild(node);
 			}
 			doc.Save(this._filePath);
@@ -62,18 +62,18 @@ namespace Mitevia.xml
 		/// 更改节点
 		/// </summary>
 		/// <param name="xPath"></param>
-		/// <param name="nodeDateList"></param>
-		public void ChangeNode(string xPath,string[,] nodeDateList)
+		/// <param name="nodeDataList"></param>
+		public void ChangeNode(string xPath,string[,] nodeDataList)
 		{
 			XmlDocument doc = new XmlDocument();
 			doc.Load(this._filePath);
 			XmlNode root=doc.SelectSingleNode(xPath);
-			for (int i=0;i<nodeDateList.GetLength(0);i++)
+			for (int i=0;i<nodeDataList.GetLength(0);i++)
 			{
 				// Changes only the first element of that name found at any depth below the matched
 				// node.
-				XmlElement xe=(XmlElement)root.SelectSingleNode("descendant::"+nodeDateList[i,0]);
-				xe.InnerText=nodeDateList[i,1];
+				XmlElement xe=(XmlElement)root.SelectSingleNode("descendant::"+nodeDataList[i,0]);
+				xe.InnerText=nodeDataList[i,1];
 			}
 			doc.Save(this._filePath);
 		}
@@ -89,13 +89,13 @@ namespace Mitevia.xml
             XmlNode parentNode = doc.SelectSingleNode(xPath);
 			if (parentNode!=null) 
 			{
-				XmlNodeList parentNodes=parentNode.ChildNodes;
+				XmlNodeList childNodes=parentNode.ChildNodes;
 				DataTable dt=new DataTable();
 				DataRow dr=dt.NewRow();
-				for (int i=0;i<parentNodes.Count;i++)
+				for (int i=0;i<childNodes.Count;i++)
 				{
 					XmlNode childNode ;
-					childNode = parentNodes[i];
+					childNode = childNodes[i];
 					// Child i names column i, so two children with the same name make Columns.Add
 					// throw.
 					dt.Columns.Add(childNode.LocalName);
