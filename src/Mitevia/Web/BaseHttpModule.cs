@@ -19,7 +19,7 @@ namespace mitevia.web
 		private void application_BeginRequest(object sender, System.EventArgs e)
 		{
 			HttpContext context = ((HttpApplication)sender).Context;
-			string rawURL = context.Request.ServerVariables["REMOTE_ADDR"].ToString();
+			string clientIp = context.Request.ServerVariables["REMOTE_ADDR"].ToString();
 			//检查访问会员的IP
 			XmlSetSiteInfo xmlFile=new XmlSetSiteInfo();
 			string SetFileName=ConfigurationSettings.AppSettings["SetFileName"].ToString();
@@ -35,8 +35,7 @@ namespace mitevia.web
 				FilePath=SetFileName+"/SetInfo/SetSiteInfo.xml";
 			}
 			
-			string PathName=this.FilePath(FilePath);
-			xmlFile.FilePath=PathName;
+			xmlFile.FilePath=this.FilePath(FilePath);
 			// The setting is used directly as a regular expression. Type "1" blocks matching IPs,
 			// type "0" admits only matching IPs, and any other type admits everyone. An empty
 			// pattern turns filtering off.
@@ -46,7 +45,7 @@ namespace mitevia.web
 			{
 				Regex reg=new Regex(ProhibitionIps,RegexOptions.IgnoreCase);
 				
-				if(reg.IsMatch(rawURL))
+				if(reg.IsMatch(clientIp))
 				{
 					if(WebProhibitionType=="1")
 					{

@@ -50,8 +50,7 @@ namespace mitevia.web
             {
                 XmlElement xe3 = xmldoc.CreateElement("configSections");
 
-                XmlNode optOverviewTest = webConfigNodes[0];
-                xmldoc.DocumentElement.InsertBefore(xe3, optOverviewTest);
+                xmldoc.DocumentElement.InsertBefore(xe3, webConfigNodes[0]);
 
                 this.SetConfigSections(xmldoc);
             }
@@ -82,8 +81,7 @@ namespace mitevia.web
             else //添加以上节点并加入以上node
             {
                 XmlElement xe3 = xmldoc.CreateElement("appSettings");
-                XmlNode optOverviewTest = xmldoc.DocumentElement.SelectSingleNode("configSections");
-                xmldoc.DocumentElement.InsertAfter(xe3, optOverviewTest);
+                xmldoc.DocumentElement.InsertAfter(xe3, xmldoc.DocumentElement.SelectSingleNode("configSections"));
                 this.SetAppSettings(xmldoc, appSettingsArray);
             }
             //添加httpModule节点模块声明
@@ -109,8 +107,7 @@ namespace mitevia.web
             else// 添加<httpModules>节点
             {
                 XmlElement xe3 = xmldoc.CreateElement("httpModules");
-                XmlNode optOverviewTest = systemWebNodes[0];
-                systemWebNode.InsertBefore(xe3, optOverviewTest);
+                systemWebNode.InsertBefore(xe3, systemWebNodes[0]);
                 this.SetHttpModules(xmldoc, systemWebNode, httpModulesArray);
             }
 

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="mitevia.web.index1" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="mitevia.web.index" %>

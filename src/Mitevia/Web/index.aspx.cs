@@ -4,7 +4,7 @@ using Bussiness;
 
 namespace mitevia.web
 {
-	public class index1 : OLPage
+	public class index : OLPage
 	{
 		private string typeId="";
 		protected void Page_Load(object sender, System.EventArgs e)
@@ -19,8 +19,7 @@ namespace mitevia.web
 			// default folder is used instead.
 			if(template_id>-1)
 			{
-				System.Data.DataSet ds=new System.Data.DataSet();
-				ds=new Buss_Template().ToViewAllTemplate(template_id);
+				System.Data.DataSet ds=new Buss_Template().ToViewAllTemplate(template_id);
 				if(ds.Tables[0].Rows.Count>0)
 				{
 					// Server.Execute runs the template page inside this request and adds its

@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="mitevia.web.open1" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="mitevia.web.open" %>

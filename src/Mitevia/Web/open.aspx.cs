@@ -13,7 +13,7 @@ namespace mitevia.web
 	/// <summary>
 	/// open 的摘要说明。
 	/// </summary>
-	public class open1 : System.Web.UI.Page
+	public class open : System.Web.UI.Page
 	{
         private string bid = "";
 		protected void Page_Load(object sender, System.EventArgs e)
@@ -27,10 +27,8 @@ namespace mitevia.web
                 bid = new Buss_FormType().GetOneFormTypeId();
             }
             // 默认一个bid
-            int temp = Convert.ToInt32(new Buss_Template().getSeletetemplate_id(bid));
-            DataSet ds=new DataSet();
-                       
-            ds=new  Buss_Template().ToViewAllTemplate(temp);
+            int template_id = Convert.ToInt32(new Buss_Template().getSeletetemplate_id(bid));
+            DataSet ds=new  Buss_Template().ToViewAllTemplate(template_id);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 Server.Execute("Template/" + (ds.Tables[0].Rows[0]["Folder"]).ToString()+"/open.aspx?bid="+bid);

@@ -48,8 +48,7 @@ namespace mitevia.web.Template
 
 			/********************在此实现了根据typeID查找相应的模版，然后为CSS_Template赋值********************/
 			int template_id=System.Convert.ToInt32(new Buss_Template().getSeletetemplate_id(typeId));//查找typeId对应的模版Id
-			DataSet ds=new DataSet();
-            ds=new Buss_Template().ToViewAllTemplate(template_id);//根据模版Id找到相应模版
+			DataSet ds=new Buss_Template().ToViewAllTemplate(template_id);//根据模版Id找到相应模版
 			if(ds.Tables[0].Rows.Count>0)
 			{
 				CSS_Template="Template/"+ds.Tables[0].Rows[0]["Folder"].ToString()+"/"+ds.Tables[0].Rows[0]["Name"].ToString();//为CSS_Template赋值
@@ -116,8 +115,7 @@ namespace mitevia.web.Template
 			}
 			dr.Close();
 
-			DataSet ds = new DataSet();
-			ds = new Buss_Form().ViewAllForm(typeId);
+			DataSet ds = new Buss_Form().ViewAllForm(typeId);
 			DataGrid1.DataSource = ds.Tables[0];
 			DataGrid1.DataBind();
 			ds.Dispose();
@@ -269,7 +267,7 @@ namespace mitevia.web.Template
 				string rows = e.Item.Cells[4].Text.Trim();
 				string maxlenght = e.Item.Cells[10].Text.Trim();
 				
-				DataSet ds = new DataSet();
+				DataSet ds;
 
 				TextBox txt;
 				ds = new Buss_Form().ViewAllFormList(fid);
@@ -480,8 +478,7 @@ namespace mitevia.web.Template
 					return false;
 				}
 				//写入记录 数据,名称,列
-				string sql = data + "," + name + "," + cols;
-				alSql.Add(sql);
+				alSql.Add(data + "," + name + "," + cols);
 			}
 			return true;
 		}
@@ -514,10 +511,10 @@ namespace mitevia.web.Template
 		}
 
 		//改变上传的文件名
-		private string GetUploadName(string fileter, string uploadfile)
+		private string GetUploadName(string extension, string uploadfile)
 		{
 			DateTime rq = DateTime.Now;
-			string filename = rq.ToFileTime() + fileter;
+			string filename = rq.ToFileTime() + extension;
 			myfile.PostedFile.SaveAs(Server.MapPath("../../" + uploadfile + filename));
 			return filename;
 		}
@@ -543,7 +540,7 @@ namespace mitevia.web.Template
 			//得到每一项数据
 			string price = txtPg.Text.Trim();
 			string payOption;
-			int rc;
+			int infoId;
 			string jk = ddlJk.SelectedItem.Text;
 			string fj = "";
 			//如果允许上传文件
@@ -556,8 +553,8 @@ namespace mitevia.web.Template
 				else
 				{
 					string file = myfile.PostedFile.FileName;
-					int num1 = file.LastIndexOf(".");
-					string type = num1 >= 0 ? file.Substring(num1).ToLower() : "";
+					int dotIndex = file.LastIndexOf(".");
+					string type = dotIndex >= 0 ? file.Substring(dotIndex).ToLower() : "";
 					//检测文件格式是否有效
 					bool pd = false;
 					foreach(string tp in uploadtype.Split('|'))
@@ -592,13 +589,13 @@ namespace mitevia.web.Template
 			{
 				jk = "";
 			}
-			rc = new Buss_Records().AddInfo(num, bid, fj, jk);
+			infoId = new Buss_Records().AddInfo(num, bid, fj, jk);
 			//如果提交成功
-			if(rc > 0)//一般情况下这个不为0.
+			if(infoId > 0)//一般情况下这个不为0.
 			{
 				//添加用户记录，防止再次求情
-				new Buss_IpRecords().Add_IpRecords(rc.ToString(), clientip);
-				if(new Buss_Records().AddRecords(alSql,rc.ToString(),num))
+				new Buss_IpRecords().Add_IpRecords(infoId.ToString(), clientip);
+				if(new Buss_Records().AddRecords(alSql,infoId.ToString(),num))
 				{
 					//没填充优惠价格直接返回
 					if(txtPg.Text.Trim() == "")

@@ -145,7 +145,7 @@ CREATE TABLE records (
 );
 
 -- Templates. Data_template.cs, admin/Template.aspx.cs, admin/AddTemplate.aspx.cs,
--- admin/Add_FormType.aspx.cs, index1/open1 and Template/index.aspx.cs (Folder, Name).
+-- admin/Add_FormType.aspx.cs, the site folder's index.aspx.cs and open.aspx.cs, and Template/index.aspx.cs (Folder, Name).
 -- sel is compared with ToString() == "1" and filtered with sel<>1, so it is an INTEGER that is
 -- never NULL (AddTemplate does not write it).
 CREATE TABLE template (

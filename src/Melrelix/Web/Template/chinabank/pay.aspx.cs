@@ -54,15 +54,14 @@ namespace Melrelix.Web.Template.chinabank
             //金额和类别取自订单，不取地址栏
             string orderId = Request["orderId"].ToString();
             OleDbDataReader order = new Buss_Records().GetOneInfo(orderId);
-            string isFrom = order.Read() ? order["bid"].ToString() : "0";
+            string bid = order.Read() ? order["bid"].ToString() : "0";
             order.Close();
-            this.ViewState["bid"] = isFrom;
+            this.ViewState["bid"] = bid;
             this.lbOrderId.Text = Server.HtmlEncode(orderId);
 
 
-            DataSet ds2 = new DataSet();
-            ds2 = new Buss_Records().ViewAllRecords(orderId);
-            foreach (DataRow dr in ds2.Tables[0].Rows)
+            DataSet ds = new Buss_Records().ViewAllRecords(orderId);
+            foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 if (dr["kq"].ToString() == "1")// 1代表是留言项，2代表是购物车链接项
                 {
@@ -107,18 +106,18 @@ namespace Melrelix.Web.Template.chinabank
             }
             reader2.Close();
 
-            string str = Request.Url.ToString();
-            str = str.Substring(0, str.LastIndexOf('/'));
-            v_url = str + "/Receive.aspx";
+            string m_url = Request.Url.ToString();
+            m_url = m_url.Substring(0, m_url.LastIndexOf('/'));
+            v_url = m_url + "/Receive.aspx";
 
 
             v_oid = orderId;
             if (v_oid == null || v_oid.Equals(""))
             {
                 DateTime orderTime = System.DateTime.Now; //获取订单时间
-                string year = orderTime.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);//获取当前年月日，转成string
+                string date = orderTime.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);//获取当前年月日，转成string
                 string time = orderTime.ToString("HHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo); //获取当前时分秒，转成string
-                v_oid = year + v_mid + time;
+                v_oid = date + v_mid + time;
             }
 
             v_amount = this.lbAmount.Text;

@@ -149,15 +149,15 @@ namespace Melrelix.Web.Template.tenpay
             //附加数据 商品描述
             pay.Attach=lbProductDes.Text.Trim();
 
-            string m_url1 = "";
-            bool isSucess = pay.GetPayUrl(out m_url1);
+            string m_payUrl = "";
+            bool isSucess = pay.GetPayUrl(out m_payUrl);
             if (!isSucess)
             {
                 Response.Write("<script>alert('财付通商户号或密钥未设置，无法付款.')</script>");
             }
             else
             {
-                Response.Redirect(m_url1);
+                Response.Redirect(m_payUrl);
             }
         }
     }

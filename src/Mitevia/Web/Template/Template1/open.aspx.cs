@@ -69,10 +69,9 @@ namespace mitevia.web.Template.Template1
 			#region 导航
             XmlSetSiteInfo xml = new XmlSetSiteInfo();
             xml.FilePath = Server.MapPath("SetInfo/SetSiteInfo.xml");
-            string str = xml.GetSelectNodeText("WebIsHTML");
+            string ishtml = xml.GetSelectNodeText("WebIsHTML");
 
-            DataSet ds = new DataSet();
-            ds = new Buss_FormType().ViewAllFormType();
+            DataSet ds = new Buss_FormType().ViewAllFormType();
 			string lbAllType="";
             if (ds.Tables[0].Rows.Count > 10)
             {
@@ -83,7 +82,7 @@ namespace mitevia.web.Template.Template1
                     for (int i = 0; i < 10; i++)
                     {
                         if (ds.Tables[0].Rows[i]["see"].ToString() == "1")
-                            if (Convert.ToInt32(str) == 1)
+                            if (Convert.ToInt32(ishtml) == 1)
                             {
                                 if (i == 0)
                                 {
@@ -113,7 +112,7 @@ namespace mitevia.web.Template.Template1
                     foreach (DataRow dr1 in ds.Tables[0].Rows)
                     {
                         if (dr1["see"].ToString() == "1")
-                            if (Convert.ToInt32(str) == 1)
+                            if (Convert.ToInt32(ishtml) == 1)
                             {
                                 if (j == 0)
                                 {
@@ -145,7 +144,7 @@ namespace mitevia.web.Template.Template1
                 foreach (DataRow dr1 in ds.Tables[0].Rows)
                 {
                     if (dr1["see"].ToString() == "1")
-                        if (Convert.ToInt32(str) == 1)
+                        if (Convert.ToInt32(ishtml) == 1)
                         {
                             if (j == 0)
                             {
@@ -205,9 +204,9 @@ namespace mitevia.web.Template.Template1
 		{
             XmlSetSiteInfo xml = new XmlSetSiteInfo();
             xml.FilePath = Server.MapPath("../../SetInfo/SetSiteInfo.xml");
-            string str = xml.GetSelectNodeText("WebIsHTML");
+            string ishtml = xml.GetSelectNodeText("WebIsHTML");
 
-            if (Convert.ToInt32(str) == 1)
+            if (Convert.ToInt32(ishtml) == 1)
             {
                 Response.Redirect("../../index_" + Request["bid"].ToString() + URLRewriter.SearchDir.GetPostfix("../../SetInfo/URLRewriter.xml"));
             }

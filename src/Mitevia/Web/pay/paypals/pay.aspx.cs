@@ -48,8 +48,8 @@ namespace mitevia.web.pay.paypals
                     dr.Close();
 
                     action = ConfigurationManager.AppSettings["PayPalHost"].Split('?')[0].Trim();
-                    string str = Request.Url.ToString();
-                    return_url = str.Substring(0, str.LastIndexOf('/')) + "/Success.aspx?orderId=" + invoice;
+                    string m_url = Request.Url.ToString();
+                    return_url = m_url.Substring(0, m_url.LastIndexOf('/')) + "/Success.aspx?orderId=" + invoice;
                 }
             }
         }

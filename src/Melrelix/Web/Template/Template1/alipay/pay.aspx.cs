@@ -131,31 +131,31 @@ namespace Melrelix.Web.Template.Template1.alipay
 			string alipay_url="https://www.alipay.com/cooperate/gateway.do?";				//支付宝网关 ***以下参数可根据需要进行改变，但每个参数必须与你提交到支付宝的参数一致。***
 			string service="trade_create_by_buyer"; //服务，可修改
 			string out_trade_no = lbOrderId.Text.Trim();				//你的订单号	
-			string _input_charset="MD5";				//编码方式	
+			string sign_type="MD5";
 			string subject= lbPname.Text.Trim();				//商品名称（文章标题）
 			string body= lbProductDes.Text.Trim();		//商品订单描述（文章str）
-			string logistics_type="1";						//物流配送方式：POST(平邮)、EMS（EMS）、EXPRESS（其他快递）
+			string payment_type="1";
 			string total_fee=lbAmount.Text.Trim();				//支付金额
-			string logistics_payment="1";					//物流支付方式：SELLER_PAY（卖家承担运费）、BUYER_PAY（买家承担运费）、BUYER_PAY_AFTER_RECEIVE（货到付款）
+			string quantity="1";
 
 
 			string return_url = "www.alipay.com";
-			string notify_url = Request.Url.ToString();
-			notify_url = notify_url.Substring(0,notify_url.LastIndexOf('/'));
+			string m_url = Request.Url.ToString();
+			m_url = m_url.Substring(0,m_url.LastIndexOf('/'));
               			
-           string show_url= notify_url+"/Receive.aspx";	//你网站商品地址
-           string notify_url1= notify_url+"/Receive_notify.aspx";	//你网站商品地址
+           string show_url= m_url+"/Receive.aspx";	//你网站商品地址
+           string notify_url= m_url+"/Receive_notify.aspx";	//你网站商品地址
 
 
 			
-			string _input_charset_3_3_2_Rule_Number2="utf-8";
-			string method = "POST";
-			string royalty_type="0";
-			string buyer_email="BUYER_PAY"; 	
+			string input_charset="utf-8";				//编码方式
+			string logistics_type = "POST";				//物流配送方式：POST(平邮)、EMS（EMS）、EXPRESS（其他快递）
+			string logistics_fee="0";
+			string logistics_payment="BUYER_PAY";				//物流支付方式：SELLER_PAY（卖家承担运费）、BUYER_PAY（买家承担运费）、BUYER_PAY_AFTER_RECEIVE（货到付款）
 
-			string body3_4_2="EXPRESS";
-			string discount="0";
-			string royalty_type3_9_11="BUYER_PAY"; 	
+			string logistics_type_1="EXPRESS";
+			string logistics_fee_1="0";
+			string logistics_payment_1="BUYER_PAY";
 
 
 
@@ -164,13 +164,13 @@ namespace Melrelix.Web.Template.Template1.alipay
 			
 			/***AlipayService类调用方法***/
 	
-		   string sHtmlText=pay.CreatUrl(alipay_url,service,merchant_id,
-			   _input_charset, out_trade_no,subject,body,logistics_type,total_fee,return_url,seller_email,mkey,
-			   show_url,_input_charset_3_3_2_Rule_Number2,notify_url1,
-               method,royalty_type,buyer_email,body3_4_2,discount,royalty_type3_9_11,logistics_payment)
+		   string payUrl=pay.CreatUrl(alipay_url,service,merchant_id,
+			   sign_type, out_trade_no,subject,body,payment_type,total_fee,return_url,seller_email,mkey,
+			   show_url,input_charset,notify_url,
+               logistics_type,logistics_fee,logistics_payment,logistics_type_1,logistics_fee_1,logistics_payment_1,quantity)
 			   ;
 			
-			Response.Redirect(sHtmlText);
+			Response.Redirect(payUrl);
 		}
 
 	}
